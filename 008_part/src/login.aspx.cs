@@ -74,7 +74,7 @@ public partial class login : MyDataPage, System.Web.SessionState.IRequiresSessio
                 {
                     string SessComp_Master = "";
                     SessComp_Master = Session["Current_Comp_code"].ToString() + "\\mast";
-                    DtUser = FunctionClassObj.ODBCGetData("SELECT user_id,ac_desc,fax,E_mail FROM " + SessComp_Master + " WHERE user_id='" + UserName.Text.Trim().Replace("'", "") + "' and password='" + Password.Text.Trim().Replace("'", "") + "'");
+                    DtUser = FunctionClassObj.ODBCGetData("SELECT user_id,ac_desc,fax,E_mail,Ac_add1 FROM " + SessComp_Master + " WHERE user_id='" + UserName.Text.Trim().Replace("'", "") + "' and password='" + Password.Text.Trim().Replace("'", "") + "'");
 
                     if (DtUser.Rows.Count > 0)
                     {
@@ -84,6 +84,7 @@ public partial class login : MyDataPage, System.Web.SessionState.IRequiresSessio
                         Session["AccountName"] = DtUser.Rows[0]["ac_desc"].ToString().Trim();
                         Session["UserMobileNumber"] = "91" + DtUser.Rows[0]["fax"].ToString().Trim();
                         Session["UserEmailID"] = DtUser.Rows[0]["E_mail"].ToString().Trim();
+                        Session["UserAddress"] = DtUser.Rows[0]["Ac_add1"].ToString().Trim();
                         FormsAuthentication.RedirectFromLoginPage(Session["UserName"].ToString().Trim().Replace("'", ""), false);
                         Response.Redirect("~/Default.aspx", false);
                     }

@@ -72,7 +72,7 @@ public partial class Bill_Management_PayBill : MyDataPage, IRequiresSessionState
             DateTime time = DateTime.Now;
             int transaction_Month = DateTime.MinValue.Month;
             int transaction_Year = DateTime.MinValue.Year;
-            HttpWebRequest httpreq = (HttpWebRequest)WebRequest.Create("https://paynetzuat.atomtech.in/paynetz/epi/fts");
+            HttpWebRequest httpreq = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["PG_TestUrl"]);
             httpreq.Method = "POST";
             httpreq.ContentType = "application/x-www-form-urlencoded";
             httpreq.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.2; SV1; CK={CVxk71YSfgiE6+6P6ftT7lWzblrdvMbRqavYf/6OcMIH8wfE6iK7TNkcwFAsxeChX7qRAlQhvPWso3KI6Jthvnvls9scl+OnAEhsgv+tuvs=}; .NET CLR 1.1.4322; .NET CLR 2.0.50727)";
@@ -98,8 +98,6 @@ public partial class Bill_Management_PayBill : MyDataPage, IRequiresSessionState
 
             string resulttoken = xmlResult.DocumentElement.ChildNodes[0].ChildNodes[0].ChildNodes[3].InnerText;
             string redirecturl;
-            //url for transaction in staging(UAT) environment:https://paynetzuat.atomtech.in/paynetz/epi/fts
-            //url for transaction in production environment:https://payment.atomtech.in/paynetz/epi/fts
 
             //concatenating 'tempTxnId' & 'token' with url and redirecting user to aggregator
             redirecturl = "ttype=NBFundTransfer" + "&txnStage=1" + "&tempTxnId=" + resultstatus + "&token=" + resulttoken;
@@ -107,7 +105,7 @@ public partial class Bill_Management_PayBill : MyDataPage, IRequiresSessionState
             stream.Close();
 
             httpResponse.Close();
-            Response.Redirect("https://paynetzuat.atomtech.in/paynetz/epi/fts?" + redirecturl);
+            Response.Redirect(System.Configuration.ConfigurationManager.AppSettings["PG_TestUrl"] + "?" + redirecturl);
 
         }
         catch (Exception ex)
@@ -132,7 +130,7 @@ public partial class Bill_Management_PayBill : MyDataPage, IRequiresSessionState
                 transaction_Month -= 1;
             }
             int transaction_Year = DateTime.UtcNow.Year;
-            HttpWebRequest httpreq = (HttpWebRequest)WebRequest.Create("https://payment.atomtech.in/paynetz/epi/fts");
+            HttpWebRequest httpreq = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["PG_LiveUrl"]);
             httpreq.Method = "POST";
             httpreq.ContentType = "application/x-www-form-urlencoded";
             httpreq.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.2; SV1; CK={CVxk71YSfgiE6+6P6ftT7lWzblrdvMbRqavYf/6OcMIH8wfE6iK7TNkcwFAsxeChX7qRAlQhvPWso3KI6Jthvnvls9scl+OnAEhsgv+tuvs=}; .NET CLR 1.1.4322; .NET CLR 2.0.50727)";
@@ -155,8 +153,6 @@ public partial class Bill_Management_PayBill : MyDataPage, IRequiresSessionState
             string resultstatus = xmlResult.DocumentElement.ChildNodes[0].ChildNodes[0].ChildNodes[2].InnerText;
             string resulttoken = xmlResult.DocumentElement.ChildNodes[0].ChildNodes[0].ChildNodes[3].InnerText;
             string redirecturl;
-            //url for transaction in staging(UAT) environment:https://paynetzuat.atomtech.in/paynetz/epi/fts
-            //url for transaction in production environment:https://payment.atomtech.in/paynetz/epi/fts
 
             //concatenating 'tempTxnId' & 'token' with url and redirecting user to aggregator
             redirecturl = "ttype=NBFundTransfer" + "&txnStage=1" + "&tempTxnId=" + resultstatus + "&token=" + resulttoken;
@@ -164,7 +160,7 @@ public partial class Bill_Management_PayBill : MyDataPage, IRequiresSessionState
             stream.Close();
 
             httpResponse.Close();
-            Response.Redirect("https://payment.atomtech.in/paynetz/epi/fts?" + redirecturl);
+            Response.Redirect(System.Configuration.ConfigurationManager.AppSettings["PG_LiveUrl"] + "?" + redirecturl);
 
         }
         catch (Exception ex)

@@ -48,9 +48,9 @@ public class Thanks_VerifyPayBill : MyDataPage
     {
         get { return ((global::System.Web.Profile.DefaultProfile)(this.Context.Profile)); }
     }
-    protected global_asax ApplicationInstance
+    protected ASP.global_asax ApplicationInstance
     {
-        get { return ((global_asax)(this.Context.ApplicationInstance)); }
+        get { return ((ASP.global_asax)(this.Context.ApplicationInstance)); }
 
     }
     public new ReportMaster Master

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using DalClass;
 using System.Data.SqlClient;
 public partial class _Default : System.Web.UI.Page 
 {

@@ -8,6 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 
 public partial class Footer : System.Web.UI.Page
 {
+    protected FunciotnClass FunciotnClassObj;
     protected void Page_Load(object sender, EventArgs e)
     {
 

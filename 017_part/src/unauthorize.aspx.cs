@@ -9,7 +9,6 @@ using System.Data.SqlClient;
 using System.Web.UI.DataVisualization.Charting;
 using System.Net.Mail;
 using System.Data.Sql;
-using RKLib.ExportData;
 
 /// <summary>
 /// The IRequiresSessionState interface makes session state available to the click handler.

@@ -1,0 +1,4 @@
+public partial class MenuControl_MenuControl
+{
+    protected global::EO.Web.Menu Menu1;
+}
