@@ -176,8 +176,8 @@ public partial class CompanySetup : MyDataPage
                 if (FileUploadLogo.HasFile)
                 {
                     string strImageName = "Company_Logo" + Path.GetExtension(FileUploadLogo.PostedFile.FileName);
-                    FileUploadLogo.SaveAs(Server.MapPath("~\\images\\" + strImageName));
-                    FunctionClassObj.ExecuteCommand("UPDATE Company SET Company_Logo = '~\\images\\" + strImageName + "'");
+                    FileUploadLogo.SaveAs(Server.MapPath("~/images/" + strImageName));
+                    FunctionClassObj.ExecuteCommand("UPDATE Company SET Company_Logo = '~/images/" + strImageName + "'");
                 }
 
                 if (TabContainer1.ActiveTabIndex == 0)
