@@ -2,6 +2,8 @@
 using System.Net;
 using System.Text.RegularExpressions;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BillingSite.Tests
 {
     public class WebFormClient : IDisposable
@@ -16,6 +18,10 @@ namespace BillingSite.Tests
         public string Location { get; private set; }
         public string Html { get; private set; } = "";
         public Uri Url { get; private set; } = Site;
+        Dictionary<string, string> headers = new();
+
+        // A header of the last response (content headers included), or null.
+        public string Header(string name) => headers.TryGetValue(name, out var v) ? v : null;
 
         public WebFormClient()
         {
@@ -110,6 +116,8 @@ namespace BillingSite.Tests
                 Status = response.StatusCode;
                 Location = response.Headers.Location == null ? null : new Uri(uri, response.Headers.Location).ToString();
                 Html = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                headers = response.Headers.Concat(response.Content.Headers)
+                    .ToDictionary(h => h.Key, h => string.Join(", ", h.Value), StringComparer.OrdinalIgnoreCase);
                 if (!FollowRedirects || Location == null || hops >= 10) return Html;
                 (method, content, uri) = (HttpMethod.Get, null, new Uri(Location));
             }

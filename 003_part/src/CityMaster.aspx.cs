@@ -195,10 +195,10 @@ public class CityMaster : MyDataPage
                 #endregion 
 
                 rowId = Convert.ToInt32(lblRowId.Text);
+                base.AddUserLog("State Name " + City_Name.Text + " Deleted");
                 base.MyRefresh(command);
 
                 Master.DisplayMessage("Record deleted sucessfully!!");
-                base.AddUserLog("State Name " + City_Name.Text + " Deleted");
 
                 if (dtMain.Rows.Count == 0)
                 {

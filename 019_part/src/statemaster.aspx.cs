@@ -115,10 +115,9 @@ public partial class State_Master : MyDataPage
                 }
 
                 rowId = Convert.ToInt32(lblRowId.Text);
+                AddUserLog("State Name " + State_Name.Text + " Deleted");
                 base.MyRefresh("Delete");
                 Master.DisplayMessage("Record deleted sucessfully!!");
-
-                AddUserLog("State Name " + State_Name.Text + " Deleted");
 
                 if (dtMain.Rows.Count == 0)
                 {

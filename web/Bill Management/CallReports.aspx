@@ -28,7 +28,7 @@
     <asp:Button ID="btnSearch" runat="server" Text="Search" OnClick="btnSearch_Click" />
     <asp:Button ID="btnReset" runat="server" Text="Reset" OnClick="btnReset_Click" />
     <asp:Button ID="btnExcel" runat="server" Text="Excel" OnClick="printExcel_Click" />
-    <asp:Label ID="noRecordMsg" runat="server" ForeColor="Red" />
+    <asp:Label ID="noRecordMsg" runat="server" ForeColor="Red" EnableViewState="false" />
     <asp:UpdatePanel ID="up" runat="server">
         <ContentTemplate>
             <asp:Panel ID="gvPanel" runat="server">

@@ -13,7 +13,7 @@
     <asp:Button ID="btnSearch" runat="server" Text="Search" OnClick="btnSearch_Click" />
     <asp:Button ID="btnReset" runat="server" Text="Reset" OnClick="btnReset_Click" />
     <asp:Button ID="printExcel" runat="server" Text="Export to Excel" OnClick="printExcel_Click" />
-    <br /><asp:Label ID="noRecordMsg" runat="server" ForeColor="Red" />
+    <br /><asp:Label ID="noRecordMsg" runat="server" ForeColor="Red" EnableViewState="false" />
     <asp:Panel ID="gvPanel" runat="server">
         <asp:GridView ID="gvData" runat="server" AutoGenerateColumns="true" AllowPaging="true" PageSize="200" OnPageIndexChanging="gvData_PageIndexChanging" />
     </asp:Panel>
