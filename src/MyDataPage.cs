@@ -125,13 +125,8 @@ public class MyDataPage : System.Web.UI.Page
 
     public virtual void DisplayMessage(string text)
     {
-        Administrator_MasterPage admin = Master as Administrator_MasterPage;
         ReportMaster report = Master as ReportMaster;
-        if (admin != null)
-        {
-            admin.DisplayMessage(text);
-        }
-        else if (report != null)
+        if (report != null)
         {
             report.DisplayMessage(text);
         }

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-/// <summary>Master page of the customer pages: script manager and message area.</summary>
+/// <summary>Master page of the customer pages (and base of the staff pages' master): script manager and message area.</summary>
 public class ReportMaster : System.Web.UI.MasterPage
 {
     protected ScriptManager ScriptManager1;
