@@ -21,9 +21,12 @@ public class MyDataPage : System.Web.UI.Page
 
     #region Records
 
-    int RecordCount()
+    /// <summary>Keeps currentPosition within 1..the record count (0 when there is none).</summary>
+    int KeepPositionInRange()
     {
-        return FunctionClassObj.ExecuteScalar("SELECT COUNT(1) FROM " + TableName);
+        int count = FunctionClassObj.ExecuteScalar("SELECT COUNT(1) FROM " + TableName);
+        currentPosition = count == 0 ? 0 : Math.Max(1, Math.Min(currentPosition, count));
+        return count;
     }
 
     public void GetData()
@@ -47,11 +50,7 @@ public class MyDataPage : System.Web.UI.Page
             return;
         }
         FunctionClassObj.ExecuteCommand("DELETE FROM " + TableName + " WHERE CONVERT(bigint, time_stamp) = @rowId", "@rowId", rowId);
-        currentPosition = Math.Max(Math.Min(currentPosition, RecordCount()), 0);
-        if (currentPosition == 0 && RecordCount() > 0)
-        {
-            currentPosition = 1;
-        }
+        KeepPositionInRange();
         GetData();
         DisplayData();
     }
@@ -64,12 +63,11 @@ public class MyDataPage : System.Web.UI.Page
             case "Previous":
             case "Next":
             case "Last":
-                int count = RecordCount();
                 if (command == "First") currentPosition = 1;
                 else if (command == "Previous") currentPosition--;
                 else if (command == "Next") currentPosition++;
-                else currentPosition = count;
-                currentPosition = count == 0 ? 0 : Math.Max(1, Math.Min(currentPosition, count));
+                else currentPosition = int.MaxValue;
+                KeepPositionInRange();
                 GetData();
                 DisplayData();
                 break;

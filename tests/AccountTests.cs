@@ -1,6 +1,5 @@
 using System.Net;
 using System.Text.RegularExpressions;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace BillingSite.Tests
@@ -136,12 +135,7 @@ namespace BillingSite.Tests
             try
             {
                 Assert.Contains("Record saved", web.Html);
-                using var db = new SqliteConnection("Data Source=" + Path.Combine(WebFormClient.RepoRoot, ".run/db/billing.db") + ";Mode=ReadOnly");
-                db.Open();
-                using var cmd = db.CreateCommand();
-                cmd.CommandText = "SELECT User_Id || ' ' || IP_Address FROM User_Log WHERE Log_Text = $text";
-                cmd.Parameters.AddWithValue("$text", "State_Name " + name + " Added");
-                Assert.Equal("1 127.0.0.1", cmd.ExecuteScalar());
+                Assert.Equal("1 127.0.0.1", AdminDb.Scalar("SELECT User_Id || ' ' || IP_Address FROM User_Log WHERE Log_Text = @t", ("@t", "State_Name " + name + " Added")));
             }
             finally
             {

@@ -80,15 +80,14 @@ namespace BillingSite.Tests
             string to = "setup" + Guid.NewGuid().ToString("N")[..8] + "@example.test";
             web.Click(P + "btnsendtestemail", new Form { [P + "txtSendEmail"] = to });
             Assert.Equal("E-Mail has been sent successfully.", MasterTests.Message(web));
-            Assert.True(Eventually(() => Directory.GetFiles(Path.Combine(WebFormClient.RepoRoot, ".run", "mail"), "*.eml").Any(f => File.ReadAllText(f).Contains(to))));
+            Assert.True(Eventually(() => Outbox.Mail(to)));
 
             web.Click(P + "btnTestSMSApi", new Form { [P + "txtmobile"] = "", [P + "txtSMSText"] = "hello" });
             Assert.Equal("Please enter the valied mobile number.", MasterTests.Message(web));
             string text = "Setup test " + Guid.NewGuid().ToString("N")[..8];
             web.Click(P + "btnTestSMSApi", new Form { [P + "txtmobile"] = "919800000001", [P + "txtSMSText"] = text });
             Assert.Equal("", MasterTests.Message(web));
-            Assert.True(Eventually(() => File.ReadLines(Path.Combine(WebFormClient.RepoRoot, ".run", "sms", "messages.jsonl"))
-                .Any(l => l.Contains(text) && l.Contains("\"919800000001\""))));
+            Assert.True(Eventually(() => Outbox.Sms("919800000001", text)));
         }
 
         static bool Eventually(Func<bool> check)
