@@ -61,7 +61,7 @@ fi
 [ -d stubs/smtp ] && MAIL_DIR=$RUN/mail run smtp 2525 $PY stubs/smtp/smtp_standin.py --port 2525
 [ -d stubs/sms ] && run sms 8091 $PY stubs/sms/sms_gateway.py --port 8091 --authkey LOCAL-SMS-KEY --dir "$RUN/sms"
 [ -d stubs/paygate ] && run paygate 8092 $PY stubs/paygate/paygate.py --port 8092 --dir "$RUN/pay"
-MONO_IOMAP=all run fastcgi 9000 fastcgi-mono-server4 "/applications=/:$ROOT/web" /socket=tcp:127.0.0.1:9000
+run fastcgi 9000 fastcgi-mono-server4 "/applications=/:$ROOT/web" /socket=tcp:127.0.0.1:9000
 user=""
 [ "$(id -u)" = 0 ] && user="user root root;"
 sed -e "s|@WEB@|$ROOT/web|g" -e "s|@RUN@|$RUN|g" -e "s|@USER@|$user|" stubs/nginx/nginx.conf.in > "$RUN/nginx.conf"

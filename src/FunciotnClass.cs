@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.Odbc;
 using System.Data.SqlClient;
 using System.Globalization;
-using System.IO;
 using System.Net;
 using System.Net.Mail;
 using System.Web;
@@ -279,8 +278,7 @@ public class FunciotnClass
             using (MailMessage message = new MailMessage(from, to, subject, body))
             {
                 message.IsBodyHtml = isHtml;
-                int portNo = StringToInt(port);
-                SmtpClient client = new SmtpClient(server, portNo > 0 ? portNo : 25);
+                SmtpClient client = new SmtpClient(server, StringToInt(port));
                 client.EnableSsl = enableSsl;
                 client.Credentials = new NetworkCredential(user, password);
                 client.Send(message);
@@ -303,13 +301,6 @@ public class FunciotnClass
             using (WebClient client = new WebClient())
             {
                 return client.DownloadString(url);
-            }
-        }
-        catch (WebException ex) when (ex.Response != null)
-        {
-            using (StreamReader reader = new StreamReader(ex.Response.GetResponseStream()))
-            {
-                return reader.ReadToEnd();
             }
         }
         catch (Exception ex)

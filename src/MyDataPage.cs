@@ -123,19 +123,7 @@ public class MyDataPage : System.Web.UI.Page
 
     public virtual void DisplayMessage(string text)
     {
-        ReportMaster report = Master as ReportMaster;
-        if (report != null)
-        {
-            report.DisplayMessage(text);
-        }
-        else if (ScriptManager.GetCurrent(this) != null)
-        {
-            ScriptManager.RegisterStartupScript(this, GetType(), "DisplayMessage", "alert('" + HttpUtility.JavaScriptStringEncode(text) + "');", true);
-        }
-        else
-        {
-            ClientScript.RegisterStartupScript(GetType(), "DisplayMessage", "alert('" + HttpUtility.JavaScriptStringEncode(text) + "');", true);
-        }
+        ((ReportMaster)Master).DisplayMessage(text);
     }
 
     #endregion

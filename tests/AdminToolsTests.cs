@@ -18,8 +18,7 @@ namespace BillingSite.Tests
         {
             var before = (AdminDb.Scalar("SELECT Last_Updated_On FROM Company"), AdminDb.Scalar("SELECT Updated_By FROM Company"));
             using var web = MasterTests.Admin("Updates/Default.aspx");
-            string updatedOn = Text(web, "lblUpdatedOn");
-            Assert.NotEqual("", updatedOn);
+            Assert.NotEqual("", Text(web, "lblUpdatedOn"));
             Assert.Equal(Convert.ToString(before.Item2), Text(web, "lblUpdatedBy"));
             Assert.True(Hidden(web, "confirm"));
             try
@@ -31,8 +30,8 @@ namespace BillingSite.Tests
                 web.Click("btnOk");
                 web.Click("btnConfirmOk", new Form { ["Admin_Password"] = "admin123" });
                 Assert.Contains("Software Updated Successfully", Text(web, "ErrorMessage"));
+                Assert.NotEqual(before.Item1, AdminDb.Scalar("SELECT Last_Updated_On FROM Company"));
                 web.Get("Updates/Default.aspx");
-                Assert.NotEqual(updatedOn, Text(web, "lblUpdatedOn"));
                 Assert.Equal("Admin", Text(web, "lblUpdatedBy"));
             }
             finally

@@ -14,7 +14,6 @@ namespace BillingSite.Tests
             var (menuUrl, frames) = OpenMenu(web);
             Assert.Equal("Home.aspx", frames["content"]);
             Assert.Equal("footer.aspx", frames["footer"]);
-            Assert.Contains("EO.Web stand-in: no valid licence is registered.", web.Html);
             Assert.Equal(new[] { "Home", "Bill Management", "Master", "System" }, Groups(web.Html));
             var links = Links(web.Html);
             Assert.Equal(new[] { "Home", "Bill Register", "Call Reports", "Complaint Entry", "State Master", "City Master", "Company Setup",

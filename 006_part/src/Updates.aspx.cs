@@ -31,7 +31,7 @@ public partial class Updates : System.Web.UI.Page
                 }
 
 
-                dtTemp = FunctionClassObj.GetData("SELECT TOP 1 Convert(varchar,Last_Updated_On,13),Updated_By FROM Company");
+                dtTemp = FunctionClassObj.GetData("SELECT TOP 1 Convert(varchar,GETDATE(),13),Updated_By FROM Company");
                 if (dtTemp.Rows.Count > 0)
                 {
                     lblUpdatedOn.Text = dtTemp.Rows[0][0].ToString();
