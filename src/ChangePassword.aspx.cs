@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Data;
 using System.Web.UI.WebControls;
 
@@ -19,7 +20,7 @@ public class ChangePassword : MyDataPage
     {
         int userId;
         int.TryParse(Convert.ToString(Session["UserId"]), out userId);
-        DataTable dt = FunctionClassObj.GetData("SELECT CONVERT(Varchar(30),DECRYPTBYPASSPHRASE('YOUR_PASSPHRASE',Login_Password)) FROM User_Master WHERE User_Id = @id", "@id", userId);
+        DataTable dt = FunctionClassObj.GetData("SELECT CONVERT(Varchar(30),DECRYPTBYPASSPHRASE(@passphrase,Login_Password)) FROM User_Master WHERE User_Id = @id", "@passphrase", ConfigurationManager.AppSettings["PasswordPassphrase"], "@id", userId);
         if (dt.Rows.Count == 0 || dt.Rows[0][0].ToString() != txtCurrentPassword.Text)
         {
             lblMessage.Text = "Current password is incorrect.";
@@ -34,7 +35,7 @@ public class ChangePassword : MyDataPage
         }
         else
         {
-            FunctionClassObj.ExecuteCommand("UPDATE User_Master SET Login_Password = ENCRYPTBYPASSPHRASE('YOUR_PASSPHRASE', CONVERT(Varchar(30), @pwd)) WHERE User_Id = @id", "@pwd", txtNewPassword.Text, "@id", userId);
+            FunctionClassObj.ExecuteCommand("UPDATE User_Master SET Login_Password = ENCRYPTBYPASSPHRASE(@passphrase, CONVERT(Varchar(30), @pwd)) WHERE User_Id = @id", "@passphrase", ConfigurationManager.AppSettings["PasswordPassphrase"], "@pwd", txtNewPassword.Text, "@id", userId);
             lblMessage.Text = "Password changed successfully.";
         }
     }

@@ -18,7 +18,7 @@ namespace BillingSite.Tests
         {
             var before = (AdminDb.Scalar("SELECT Last_Updated_On FROM Company"), AdminDb.Scalar("SELECT Updated_By FROM Company"));
             using var web = MasterTests.Admin("Updates/Default.aspx");
-            Assert.NotEqual("", Text(web, "lblUpdatedOn"));
+            Assert.Equal(Convert.ToDateTime(before.Item1).ToString("dd MMM yyyy HH:mm:ss:fff", System.Globalization.CultureInfo.InvariantCulture), Text(web, "lblUpdatedOn"));
             Assert.Equal(Convert.ToString(before.Item2), Text(web, "lblUpdatedBy"));
             Assert.True(Hidden(web, "confirm"));
             try
@@ -73,10 +73,16 @@ namespace BillingSite.Tests
             web.PostBack(P + "Import_Type", "", new Form { [P + "Import_Type"] = "City_Master" });
             Assert.Equal(new[] { "city_name 60", "state_name 30", "city_name 60" }, Mapped(web));
 
+            // Save needs an import source, and rows read from a file (none was uploaded): no temp table stays.
             var tables = Tables();
             web.ClickImage(P + "imgBtnSave");
-            foreach (var t in Tables().Except(tables)) AdminDb.Scalar("DROP TABLE [" + t + "]");
+            Assert.Equal("", Text(web, "ctl00_ContentPlaceHolder1_ErrorMessage"));
+            web.ClickImage(P + "imgBtnSave", new Form { [P + "ImportFromType"] = ".xls" });
+            var left = Tables().Except(tables).ToList();
+            foreach (var t in left) AdminDb.Scalar("DROP TABLE [" + t + "]");
             Assert.StartsWith("Error", Text(web, "ctl00_ContentPlaceHolder1_ErrorMessage"));
+            Assert.DoesNotContain("inserted successfully", web.Html);
+            Assert.Empty(left);
 
             web.PostBack(P + "ImportFromType", "", new Form { [P + "ImportFromType"] = "Sample" });
             Assert.False(Hidden(web, "ctl00_ContentPlaceHolder1_pnlSample"));
@@ -99,7 +105,7 @@ namespace BillingSite.Tests
         {
             using var http = new HttpClient(new HttpClientHandler { CookieContainer = customer.Cookies });
             var fields = new Form { ["f_code"] = "Ok", ["mmp_txn"] = tid, ["mer_txn"] = "B" + tid, ["amt"] = "10.50", ["bank_name"] = "Test Bank", ["discriminator"] = "NB" };
-            Assert.True(http.PostAsync(new Uri(WebFormClient.Site, "Thanks/VerifyPayBill.aspx"), new FormUrlEncodedContent(fields)).Result.IsSuccessStatusCode);
+            Assert.True(http.PostAsync(new Uri(WebFormClient.Site, "Thanks/VerifyPayBill.aspx"), new FormUrlEncodedContent(PaymentTests.Signed(fields))).Result.IsSuccessStatusCode);
         }
 
         static void Search(WebFormClient web, string from, string to, string fromDate, string toDate, string button = "btnSearch") =>
@@ -122,6 +128,14 @@ namespace BillingSite.Tests
             Assert.DoesNotContain(tid, web.Html);
             Search(web, "2001", "", Today(1), Today(2));
             Assert.DoesNotContain(tid, web.Html);
+
+            using var other = new WebFormClient();
+            Assert.True(other.SignIn("2002", "pass2002"));
+            Pay(other, tid + "x");
+            customer.Get("Master/TransactionLog.aspx");
+            customer.Click(P + "btnSearch", new Form { [P + "frmDate"] = Today(), [P + "ToDate"] = Today() });
+            Assert.Contains("<td>" + tid + "</td>", customer.Html);
+            Assert.DoesNotContain(tid + "x", customer.Html);
 
             Search(web, "2001", "", Today(), Today(), "printExcel");
             Assert.Equal("attachment; filename=TransactionLog.xls", web.Header("Content-Disposition"));

@@ -93,6 +93,17 @@ namespace BillingSite.Tests
         }
 
         [Fact]
+        public void CallReportsSendsAnExpiredSessionToLogin()
+        {
+            using var web = BillPages.SignedIn("2001", "pass2001");
+            using var expired = new WebFormClient();
+            foreach (Cookie c in web.Cookies.GetAllCookies()) if (c.Name != "ASP.NET_SessionId") expired.Cookies.Add(c);
+            expired.Get("Bill Management/CallReports.aspx");
+            Assert.Equal(HttpStatusCode.Found, expired.Status);
+            Assert.Contains("Login.aspx", expired.Location);
+        }
+
+        [Fact]
         public void CustomerFiltersCallsAndExports()
         {
             using var web = BillPages.SignedIn("2001", "pass2001");

@@ -19,6 +19,9 @@ namespace BillingSite.Tests
             Assert.Equal("billing@localhost", web.Field(P + "Company_EMailId"));
             Assert.Equal("LOCAL-SMS-KEY", web.Field(P + "Authentication_String"));
             Assert.Equal("testuser", web.Field(P + "txtUserID"));
+            var passwords = (AdminDb.Scalar("SELECT EMail_Password FROM Company"), AdminDb.Scalar("SELECT PG_Password FROM Company"));
+            Assert.DoesNotContain((string)passwords.Item1, web.Html);
+            Assert.DoesNotContain((string)passwords.Item2, web.Html);
             string website = web.Field(P + "Website");
             int mailTab = Logged("Company Setup : Email Account Setting Changed"), companyTab = Logged("Company Setup : Company Set Up Changed");
             try
@@ -37,6 +40,7 @@ namespace BillingSite.Tests
             }
             Assert.Equal(website, web.Field(P + "Website"));
             Assert.Equal(companyTab + 1, Logged("Company Setup : Company Set Up Changed"));
+            Assert.Equal(passwords, (AdminDb.Scalar("SELECT EMail_Password FROM Company"), AdminDb.Scalar("SELECT PG_Password FROM Company")));
         }
 
         [Fact]
@@ -60,6 +64,7 @@ namespace BillingSite.Tests
                 Assert.Contains(Refused, Upload(web, "notes.txt", "text/plain", "not an image"u8.ToArray()));
                 Assert.Contains(Refused, Upload(web, "png.jpg", "image/jpeg", png));
                 Assert.Contains("Maximum size height and width of the uploaded logo", Upload(web, "big.jpg", "image/jpeg", Jpeg(201, 56)));
+                Assert.Contains("Maximum size height and width of the uploaded logo", Upload(web, "wide.jpg", "image/jpeg", Jpeg(201, 10)));
                 web.Get("Master/CompanySetup.aspx");
                 Assert.Contains(@"src=""../images/Company_Logo.jpg""", web.Html);
             }

@@ -1,4 +1,5 @@
 using System.Text.Json;
+using Microsoft.Data.Sqlite;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -43,6 +44,37 @@ namespace BillingSite.Tests
             Assert.Contains("ComplaintRegister.rpt", html);
             Assert.Matches($@"<td>{no}</td><td>[^<]*</td><td>2001</td><td>{text}</td><td>Noisy Line</td>", html);
             Assert.DoesNotContain("Crackling noise", html);
+        }
+
+        [Fact]
+        public void ComplaintNumbersGrowPastShortRangeAndStayUnique()
+        {
+            using var db = new SqliteConnection("Data Source=" + Path.Combine(WebFormClient.RepoRoot, ".run", "db", "foxdata.db") + ";Pooling=False");
+            db.Open();
+            void Exec(string sql) { using var c = db.CreateCommand(); c.CommandText = sql; c.ExecuteNonQuery(); }
+            var template = AdminDb.Scalar("SELECT sms_complaint_entry FROM Company");
+            Exec(@"INSERT INTO ""data\comp"" (sl_no, dt, phone_no, ac_desc, comp_type, comp_code) VALUES (40000, '2026-07-01 10:00:00', '2998', 'x', 'Dead Phone', 1)");
+            AdminDb.Scalar("UPDATE Company SET sms_complaint_entry = 'Dear ##USER##, complaint no ##ComNo## regarding ##COMPHEAD## received.'");
+            var clients = Enumerable.Range(0, 6).Select(i => BillPages.SignedIn(i % 2 == 0 ? "2001" : "2002", i % 2 == 0 ? "pass2001" : "pass2002")).ToList();
+            try
+            {
+                clients[0].Get("Bill Management/ComplaintEntry.aspx");
+                clients[0].Click(P + "btnEntryComplaint", F("ddlCType", "1", "txtComplaint", Unique("Dead line")));
+                Assert.Contains("Your complaint no. 40001 regarding Dead Phone", clients[0].Html);
+                Assert.True(Outbox.Sms("919876500001", "Dear 2001, complaint no 40001 regarding Dead Phone received."));
+
+                clients.ForEach(c => c.Get("Bill Management/ComplaintEntry.aspx"));
+                Parallel.ForEach(clients, c => c.Click(P + "btnEntryComplaint", F("ddlCType", "2", "txtComplaint", Unique("Same time"))));
+                var numbers = clients.Select(c => Regex.Match(c.Html, @"Your complaint no\. (\d+)").Groups[1].Value).ToList();
+                Assert.DoesNotContain("", numbers);
+                Assert.Equal(6, numbers.Distinct().Count());
+            }
+            finally
+            {
+                clients.ForEach(c => c.Dispose());
+                AdminDb.Scalar("UPDATE Company SET sms_complaint_entry = @t", ("@t", template));
+                Exec(@"DELETE FROM ""data\comp"" WHERE sl_no >= 40000");
+            }
         }
 
         [Fact]

@@ -121,6 +121,34 @@ namespace BillingSite.Tests
         }
 
         [Fact]
+        public void AddRightAloneSavesNewStatesAndCities()
+        {
+            AdminDb.Scalar("UPDATE User_Rights SET Edit_Right = 0 WHERE User_Id = '2'");
+            AdminDb.Scalar("INSERT INTO User_Rights (User_Id, Form_Id, Add_Right, Edit_Right, Delete_Right) SELECT '2', Form_Id, 1, 0, 0 FROM Menu_Master WHERE Form_Url = 'statemaster.aspx'");
+            string state = Unique();
+            try
+            {
+                using var web = new WebFormClient();
+                Assert.True(web.SignIn("Clerk", "clerk123"));
+                web.Get("Master/statemaster.aspx");
+                AddState(web, state);
+                Tool(web, "Save", new() { [P + "State_Name"] = state + "e" });
+                Assert.Equal("Access Denied.", Message(web));
+                web.Get("Master/CityMaster.aspx");
+                Tool(web, "Add");
+                Tool(web, "Save", new() { [P + "City_Name"] = state + "c", [P + "State_Id"] = "1" });
+                Assert.Equal("Record saved sucessfully!!", Message(web));
+            }
+            finally
+            {
+                AdminDb.Scalar("UPDATE User_Rights SET Edit_Right = 1 WHERE User_Id = '2'");
+                AdminDb.Scalar("DELETE FROM User_Rights WHERE User_Id = '2' AND Form_Id IN (SELECT Form_Id FROM Menu_Master WHERE Form_Url = 'statemaster.aspx')");
+                AdminDb.Scalar("DELETE FROM City_Master WHERE City_Name = @n", ("@n", state + "c"));
+                AdminDb.Scalar("DELETE FROM State_Master WHERE State_Name = @n", ("@n", state));
+            }
+        }
+
+        [Fact]
         public void StateSearchFiltersOpensRowsAndPrintsOrExportsTheGrid()
         {
             using var web = Admin("Master/statemaster.aspx");

@@ -1,4 +1,6 @@
 using System.Net;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -40,16 +42,29 @@ namespace BillingSite.Tests
             return admin.Click(P + "btnSearch", F("txtExtensionFrm", extension, "frmDate", today, "ToDate", today));
         }
 
-        static string Return(WebFormClient web, string code, string tid, string bankTid, string desc = "")
+        // The gateway's signature of its answer, keyed by web.config's PG_ResponseHashKey.
+        internal static Dictionary<string, string> Signed(Dictionary<string, string> fields)
         {
-            // The gateway posts only its own fields (none of the last page's form): the page's first load.
-            var form = web.Fields().Select(f => f.Key).Distinct().ToDictionary(k => k, k => (string)null);
-            return web.Post("Thanks/VerifyPayBill.aspx", new Dictionary<string, string>(form)
+            var text = string.Concat(new[] { "mmp_txn", "mer_txn", "f_code", "prod", "discriminator", "amt", "bank_txn" }.Select(k => fields.GetValueOrDefault(k)));
+            fields["signature"] = Convert.ToHexString(HMACSHA512.HashData(Encoding.UTF8.GetBytes("LOCAL-PG-RESPONSE-KEY"), Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
+            return fields;
+        }
+
+        // Posts the gateway's answer; the fields named in leaveOut are not sent.
+        static string Return(WebFormClient web, string code, string tid, string bankTid, string desc = "", bool signed = true, params string[] leaveOut)
+        {
+            var answer = new Dictionary<string, string>
             {
                 ["mmp_txn"] = tid, ["f_code"] = code, ["mer_txn"] = bankTid, ["amt"] = "150.50", ["bank_name"] = "Test Bank",
                 ["discriminator"] = "NB", ["CardNumber"] = "", ["udf1"] = "Ravi Kumar", ["udf2"] = "ravi@example.test",
                 ["udf3"] = "9876500001", ["udf4"] = "12 Park Street", ["desc"] = desc,
-            });
+            };
+            foreach (var name in leaveOut) answer.Remove(name);
+            if (signed) Signed(answer);
+            // The gateway posts only its own fields (none of the last page's form): the page's first load.
+            var form = web.Fields().Select(f => f.Key).Distinct().ToDictionary(k => k, k => (string)null);
+            foreach (var f in answer) form[f.Key] = f.Value;
+            return web.Post("Thanks/VerifyPayBill.aspx", form);
         }
 
         [Fact]
@@ -78,6 +93,8 @@ namespace BillingSite.Tests
             web.Click(P + "btnPayAmt", F("txtPayAmt", "101.99"));
             Assert.Contains("Your minimun payment amount is : 102.00", web.Html);
             Assert.Null(web.Location);
+            web.Click(P + "btnPayAmt", F("txtPayAmt", "abc"));
+            Assert.Contains("Your minimun payment amount is : 102.00", web.Html);
 
             using var admin = BillPages.SignedIn("Admin", "admin123");
             admin.Get("Bill Management/PayBill.aspx");
@@ -91,15 +108,17 @@ namespace BillingSite.Tests
         {
             using var admin = BillPages.SignedIn("Admin", "admin123");
             using var web = BillPages.SignedIn("2001", "pass2001");
-            SetLiveGateway(admin, true);
+            AdminDb.Scalar("UPDATE Company SET PG_Password = 'te+st&pass'");
             try
             {
+                SetLiveGateway(admin, true);
                 var sent = Pay(web, "120.50");
-                Assert.Equal(("testuser", "testpass", "TEST", "120.50"), (sent["login"], sent["pass"], sent["prodid"], sent["amt"]));
+                Assert.Equal(("testuser", "te+st&pass", "TEST", "120.50"), (sent["login"], sent["pass"], sent["prodid"], sent["amt"]));
             }
             finally
             {
                 SetLiveGateway(admin, false);
+                AdminDb.Scalar("UPDATE Company SET PG_Password = 'testpass'");
             }
         }
 
@@ -123,11 +142,46 @@ namespace BillingSite.Tests
         {
             using var web = BillPages.SignedIn("2001", "pass2001");
             string tid = "MMP" + DateTime.Now.Ticks;
-            Return(web, "F", tid, "BNK" + DateTime.Now.Ticks, "Cancelled by user");
+            Return(web, "F", tid, "BNK" + DateTime.Now.Ticks, "Cancelled by user <limit 5000>");
             Assert.Contains("Transaction Failed", web.Html);
-            Assert.Contains(">Cancelled by user<", web.Html);
+            Assert.Contains(">Cancelled by user &lt;limit 5000&gt;<", web.Html);
             Assert.DoesNotContain("Transaction proceed", web.Html);
-            Assert.DoesNotContain(tid, TransactionLog("2001"));
+
+            string unsigned = "MMP" + DateTime.Now.Ticks, bank = "BNK" + DateTime.Now.Ticks;
+            Return(web, "Ok", unsigned, bank, signed: false);
+            Assert.Contains("Transaction Failed", web.Html);
+            Assert.False(Outbox.Mail("no." + bank));
+            var log = TransactionLog("2001");
+            Assert.DoesNotContain(tid, log);
+            Assert.DoesNotContain(unsigned, log);
+
+            Return(web, "F", "", "", "", true, "mmp_txn", "discriminator");
+            Assert.Equal(HttpStatusCode.OK, web.Status);
+            Assert.Contains("Transaction Failed", web.Html);
+        }
+
+        [Fact]
+        public void GatewayOkSmsFillsTemplateInAnyCaseOrAsksForMobile()
+        {
+            var template = AdminDb.Scalar("SELECT sms_BillPayment_Receiving FROM Company");
+            AdminDb.Scalar("UPDATE Company SET sms_BillPayment_Receiving = 'Dear ##USER##, Rs.##payamt## for ##Month## ref ##tid##'");
+            try
+            {
+                using var web = BillPages.SignedIn("2001", "pass2001");
+                string bank = "BNK" + DateTime.Now.Ticks;
+                Return(web, "Ok", "MMP" + DateTime.Now.Ticks, bank);
+                string month = DateTime.Now.AddMonths(-1).ToString("MMMM", System.Globalization.CultureInfo.InvariantCulture);
+                Assert.True(Outbox.Sms("919876500001", $"Dear 2001, Rs.150.50 for {month} ref {bank}"));
+
+                int sent = Outbox.Lines("sms/messages.jsonl").Count;
+                Return(web, "Ok", "MMP" + DateTime.Now.Ticks, "BNK" + DateTime.Now.Ticks, "", true, "udf3");
+                Assert.Contains("Please update your moblie number in My Profile.", web.Html);
+                Assert.Equal(sent, Outbox.Lines("sms/messages.jsonl").Count);
+            }
+            finally
+            {
+                AdminDb.Scalar("UPDATE Company SET sms_BillPayment_Receiving = @t", ("@t", template));
+            }
         }
     }
 }

@@ -36,7 +36,7 @@ public partial class Bill_Management_CallReports : MyDataPage
                     star2.Visible = false;
                 }
             }
-            else if (Session["UserId"].ToString().Trim() != "1")
+            else if (Convert.ToString(Session["UserId"]).Trim() != "1")
             {
                 Response.Redirect("~//Login.aspx");
             }
@@ -212,11 +212,7 @@ public partial class Bill_Management_CallReports : MyDataPage
         }
         else
         { 
-            if (Convert.ToString(Session["UserId"]) == "1")
-            {
-                noRecordMsg.Text = "Extension number not found.";
-            }
-            else
+            if (noRecordMsg.Text == "")
             {
                 noRecordMsg.Text = "No Record Found.";
             }

@@ -212,7 +212,7 @@ public class CityMaster : MyDataPage
                 break;
 
             case "Save":
-                if (lblEditRight.Text == "False")
+                if ((lblMode.Text == "Add" ? lblAddRight.Text : lblEditRight.Text) == "False")
                 {
                     Master.DisplayError("Access Denied.");
                     return;
@@ -297,7 +297,7 @@ public class CityMaster : MyDataPage
             }
         }
 
-        if (FunctionClassObj.CheckExisting(TableName, "City_Name = '" + City_Name.Text.Replace("'", "").Trim() + "'", lblMode.Text, rowId))
+        if (FunctionClassObj.CheckExisting(TableName, "City_Name = '" + City_Name.Text.Trim().Replace("'", "''") + "'", lblMode.Text, rowId))
         {
             Master.DisplayError("Record already Exists.");
             return false;
@@ -548,11 +548,11 @@ public class CityMaster : MyDataPage
 
                     if (ddSearch1.SelectedValue.Substring(0, 1) == "n" && !FunctionClassObj.IsDecimal(txtSearch1.Text.Trim()))
                     {
-                        Master.DisplayMessage("Search Value should be Numeric");
+                        Master.DisplayError("Search Value should be Numeric");
                         currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
                         GetData();
                         DisplayData();
-                        txtSearch.Focus();
+                        txtSearch1.Focus();
 
                         return;
                     }

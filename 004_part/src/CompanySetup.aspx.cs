@@ -55,8 +55,6 @@ public partial class CompanySetup : MyDataPage
             Website.Text = dtTemp.Rows[0]["Website"].ToString();
             CompanyLogo.ImageUrl = dtTemp.Rows[0]["Company_Logo"].ToString();
             Company_EMailId.Text = dtTemp.Rows[0]["Company_EMailId"].ToString();
-            EMail_Password_Old.Text = dtTemp.Rows[0]["EMail_Password"].ToString();
-            EMail_Password.Attributes.Add("Value",dtTemp.Rows[0]["EMail_Password"].ToString());
             SMTP_Port_Old.Text = SMTP_Port.Text = dtTemp.Rows[0]["SMTP_Port"].ToString();
             FunctionClassObj.SelectValue(ref Enable_SSL, dtTemp.Rows[0]["Enable_SSL"].ToString());
             EMail_Server_Old.Text=EMail_Server.Text = dtTemp.Rows[0]["EMail_Server"].ToString();
@@ -66,7 +64,6 @@ public partial class CompanySetup : MyDataPage
             txtUserID.Text = dtTemp.Rows[0]["PG_UserID"].ToString();
             txtProductID.Text = dtTemp.Rows[0]["PG_ProductID"].ToString();
             txtPortNo.Text = dtTemp.Rows[0]["PG_PortNo"].ToString();
-            txtPassword.Attributes.Add("Value",dtTemp.Rows[0]["PG_Password"].ToString());
             FunctionClassObj.SelectValue(ref chkEnableGetawaySettings, dtTemp.Rows[0]["PG_Enable_Setting"].ToString());
             txtGetawayCharges.Text = dtTemp.Rows[0]["PG_GetawayCharges"].ToString();
         }
@@ -93,15 +90,18 @@ public partial class CompanySetup : MyDataPage
 
                 if (!imgLogoSize.RawFormat.Equals(ImageFormat.Gif) && !imgLogoSize.RawFormat.Equals(ImageFormat.Jpeg))
                 {
+                    imgLogoSize.Dispose();
                     Master.DisplayError("Only GIF or JPEG files are allowed for Company Logo.");
                     return false;
                 }
 
-                if (imgLogoSize.Height > 55 && imgLogoSize.Width > 200)
+                if (imgLogoSize.Height > 55 || imgLogoSize.Width > 200)
                 {
-                    Master.DisplayError("Maximum size height and width of the uploaded logo must be : x = 55,y = 200 ");
+                    imgLogoSize.Dispose();
+                    Master.DisplayError("Maximum size height and width of the uploaded logo must be : x = 200,y = 55 ");
                     return false;
                 }
+                imgLogoSize.Dispose();
             }
             else
             {
@@ -145,6 +145,10 @@ public partial class CompanySetup : MyDataPage
             if (SaveCheck())
             {
                 string strQryCompany="";
+                if (EMail_Password.Text.Trim() == "")
+                    EMail_Password.Text = FunctionClassObj.ExecuteScalarString("SELECT EMail_Password FROM Company");
+                if (txtPassword.Text.Trim() == "")
+                    txtPassword.Text = FunctionClassObj.ExecuteScalarString("SELECT PG_Password FROM Company");
 
                 strQryCompany = "UPDATE Company Set Company_Name='" + txtCompanyName.Text.Trim().Replace("'", "");
                 strQryCompany += "',Product_Name='" + Product_Name.Text.Trim().Replace("'", "");

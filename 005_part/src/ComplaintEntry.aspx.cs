@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -12,6 +13,8 @@ public partial class Bill_Management_ComplaintEntry : System.Web.UI.Page
 {
     FunciotnClass FunctionClassObj = new FunciotnClass();
     DataTable dtTemp = new DataTable();
+    // Complaint numbers are the highest number + 1: one submission at a time reads and uses it.
+    static readonly object ComplaintNumberLock = new object();
     protected void Page_Load(object sender, EventArgs e)
     {
         if (IsPostBack == false)
@@ -54,69 +57,72 @@ public partial class Bill_Management_ComplaintEntry : System.Web.UI.Page
         {
             if (txtComplaint.Text != "")
             {
-                dt = FunctionClassObj.ODBCGetData("SELECT max(sl_no)+1 max_complaint_no FROM data\\comp");
-                if (dt.Rows.Count > 0)
+                lock (ComplaintNumberLock)
                 {
-                    string strInsertQuery;
-                    int intRowAffected;
-                    if (Convert.ToString(Session["UserId"]) == "1")
+                    dt = FunctionClassObj.ODBCGetData("SELECT NVL(max(sl_no),0)+1 max_complaint_no FROM data\\comp");
+                    if (dt.Rows.Count > 0)
                     {
-                        if (txtExtensionNo.Text != "")
+                        string strInsertQuery;
+                        int intRowAffected;
+                        if (Convert.ToString(Session["UserId"]) == "1")
                         {
-                            strInsertQuery = "INSERT INTO data\\comp (sl_no,dt,phone_no,ac_desc,comp_type,comp_code) VALUES ("
-                                        + Convert.ToInt16(dt.Rows[0]["max_complaint_no"]) + ",DATETIME(),'" + txtExtensionNo.Text.Replace("'", "")
-                                        + "','" + txtComplaint.Text.Replace("'", "").Trim() + "','" + ddlCType.SelectedItem.Text.Replace("'", "") + "'," + ToSqlNumber(ddlCType.SelectedValue) + ")";
+                            if (txtExtensionNo.Text != "")
+                            {
+                                strInsertQuery = "INSERT INTO data\\comp (sl_no,dt,phone_no,ac_desc,comp_type,comp_code) VALUES ("
+                                            + Convert.ToInt32(dt.Rows[0]["max_complaint_no"]) + ",DATETIME(),'" + txtExtensionNo.Text.Replace("'", "")
+                                            + "','" + txtComplaint.Text.Replace("'", "").Trim() + "','" + ddlCType.SelectedItem.Text.Replace("'", "") + "'," + ToSqlNumber(ddlCType.SelectedValue) + ")";
+                            }
+                            else
+                            {
+                                lblCMsg.Text = "Extension number not found.";
+                                btnEntryComplaint.Visible = true;
+                                return;
+                            }
                         }
                         else
                         {
-                            lblCMsg.Text = "Extension number not found.";
-                            btnEntryComplaint.Visible = true;
-                            return;
+                            strInsertQuery = "INSERT INTO data\\comp (sl_no,dt,phone_no,ac_desc,comp_type,comp_code) VALUES ("
+                                            + Convert.ToInt32(dt.Rows[0]["max_complaint_no"]) + ",DATETIME(),'" + Session["Userid"].ToString().Replace("'", "")
+                                            + "','" + txtComplaint.Text.Replace("'", "").Trim() + "','" + ddlCType.SelectedItem.Text.Replace("'", "") + "'," + ToSqlNumber(ddlCType.SelectedValue) + ")";
                         }
-                    }
-                    else
-                    {
-                        strInsertQuery = "INSERT INTO data\\comp (sl_no,dt,phone_no,ac_desc,comp_type,comp_code) VALUES ("
-                                        + Convert.ToInt16(dt.Rows[0]["max_complaint_no"]) + ",DATETIME(),'" + Session["Userid"].ToString().Replace("'", "")
-                                        + "','" + txtComplaint.Text.Replace("'", "").Trim() + "','" + ddlCType.SelectedItem.Text.Replace("'", "") + "'," + ToSqlNumber(ddlCType.SelectedValue) + ")";
-                    }
-                    intRowAffected = FunctionClassObj.ODBCExecuteScalar(strInsertQuery);
+                        intRowAffected = FunctionClassObj.ODBCExecuteScalar(strInsertQuery);
 
-                    if (intRowAffected != -1)
-                    {
-                        if (Convert.ToString(Session["UserId"]) != "1")
+                        if (intRowAffected != -1)
                         {
-                            int intComplaintNo = 0;
-                            intComplaintNo = Convert.ToInt16(dt.Rows[0]["max_complaint_no"]);
-                            SendEmail(intComplaintNo);
-                            SendSMS(intComplaintNo);
-                            lblCMsg.Text = "Your complaint no. " + Convert.ToString(intComplaintNo) + " regarding " + ddlCType.SelectedItem + " has been received.It will be attend shortly.";
-                        }
-                        else if (txtExtensionNo.Text != "")
-                        {
-                            string strCommon = "";
-                            strCommon = Session["Current_Comp_code"].ToString() + "\\mast";
-                            dtTemp = FunctionClassObj.ODBCGetData("SELECT user_id,fax,E_mail FROM " + strCommon + " WHERE user_id='" + txtExtensionNo.Text.Trim().Replace("'", "") + "'");
-                            if (dtTemp.Rows.Count > 0)
+                            if (Convert.ToString(Session["UserId"]) != "1")
                             {
-                                string strUserId;
-                                string strMobileNo;
-                                string strEmailId;
-                                int intComplaintNo;
-                                strUserId = dtTemp.Rows[0]["user_id"].ToString();
-                                strMobileNo = dtTemp.Rows[0]["fax"].ToString();
-                                strEmailId = dtTemp.Rows[0]["E_mail"].ToString();
-                                intComplaintNo = Convert.ToInt16(dt.Rows[0]["max_complaint_no"]);
-                                SendEmail(intComplaintNo, strUserId, strMobileNo, strEmailId);
-                                SendSMS(intComplaintNo, strUserId, strMobileNo, strEmailId);
-                                lblCMsg.Text = "Complaint no. " + Convert.ToString(intComplaintNo)
-                                               + " regarding " + ddlCType.SelectedItem + " has been successfully registered for "
-                                               + txtExtensionNo.Text + ".";
+                                int intComplaintNo = 0;
+                                intComplaintNo = Convert.ToInt32(dt.Rows[0]["max_complaint_no"]);
+                                SendEmail(intComplaintNo);
+                                SendSMS(intComplaintNo);
+                                lblCMsg.Text = "Your complaint no. " + Convert.ToString(intComplaintNo) + " regarding " + ddlCType.SelectedItem + " has been received.It will be attend shortly. " + lblCMsg.Text;
                             }
+                            else if (txtExtensionNo.Text != "")
+                            {
+                                string strCommon = "";
+                                strCommon = Session["Current_Comp_code"].ToString() + "\\mast";
+                                dtTemp = FunctionClassObj.ODBCGetData("SELECT user_id,fax,E_mail FROM " + strCommon + " WHERE user_id='" + txtExtensionNo.Text.Trim().Replace("'", "") + "'");
+                                if (dtTemp.Rows.Count > 0)
+                                {
+                                    string strUserId;
+                                    string strMobileNo;
+                                    string strEmailId;
+                                    int intComplaintNo;
+                                    strUserId = dtTemp.Rows[0]["user_id"].ToString();
+                                    strMobileNo = dtTemp.Rows[0]["fax"].ToString();
+                                    strEmailId = dtTemp.Rows[0]["E_mail"].ToString();
+                                    intComplaintNo = Convert.ToInt32(dt.Rows[0]["max_complaint_no"]);
+                                    SendEmail(intComplaintNo, strUserId, strMobileNo, strEmailId);
+                                    SendSMS(intComplaintNo, strUserId, strMobileNo, strEmailId);
+                                    lblCMsg.Text = "Complaint no. " + Convert.ToString(intComplaintNo)
+                                                   + " regarding " + ddlCType.SelectedItem + " has been successfully registered for "
+                                                   + txtExtensionNo.Text + ". " + lblCMsg.Text;
+                                }
+                            }
+                            txtComplaint.Text = "";
+                            ddlCType.SelectedValue = "--Select--";
+                            btnEntryComplaint.Visible = true;
                         }
-                        txtComplaint.Text = "";
-                        ddlCType.SelectedValue = "--Select--";
-                        btnEntryComplaint.Visible = true;
                     }
                 }
             }
@@ -235,15 +241,15 @@ public partial class Bill_Management_ComplaintEntry : System.Web.UI.Page
                     string strMsg = dtTemp.Rows[0]["sms_complaint_entry"].ToString().Trim().Replace("'", "");
                     if (strMsg.ToLower().Contains("##user##"))
                     {
-                        strMsg = strMsg.Replace("##user##", Session["UserId"].ToString().Trim());
+                        strMsg = Regex.Replace(strMsg, "##user##", m => Session["UserId"].ToString().Trim(), RegexOptions.IgnoreCase);
                     }
                     if (strMsg.ToLower().Contains("##comno##"))
                     {
-                        strMsg = strMsg.Replace("##comno##", cno.ToString().Trim());
+                        strMsg = Regex.Replace(strMsg, "##comno##", m => cno.ToString().Trim(), RegexOptions.IgnoreCase);
                     }
                     if (strMsg.ToLower().Contains("##comphead##"))
                     {
-                        strMsg = strMsg.Replace("##comphead##", ddlCType.SelectedItem.ToString().Trim());
+                        strMsg = Regex.Replace(strMsg, "##comphead##", m => ddlCType.SelectedItem.ToString().Trim(), RegexOptions.IgnoreCase);
                     }
 
                     string msg = FunctionClassObj.SendSMS(dtTemp.Rows[0]["Authentication_String"].ToString().Trim().Replace("'", ""),
@@ -310,15 +316,15 @@ public partial class Bill_Management_ComplaintEntry : System.Web.UI.Page
                     string strMsg = dtTemp.Rows[0]["sms_complaint_entry"].ToString().Trim().Replace("'", "");
                     if (strMsg.ToLower().Contains("##user##"))
                     {
-                        strMsg = strMsg.Replace("##user##", uid.Trim());
+                        strMsg = Regex.Replace(strMsg, "##user##", m => uid.Trim(), RegexOptions.IgnoreCase);
                     }
                     if (strMsg.ToLower().Contains("##comno##"))
                     {
-                        strMsg = strMsg.Replace("##comno##", cno.ToString().Trim());
+                        strMsg = Regex.Replace(strMsg, "##comno##", m => cno.ToString().Trim(), RegexOptions.IgnoreCase);
                     }
                     if (strMsg.ToLower().Contains("##comphead##"))
                     {
-                        strMsg = strMsg.Replace("##comphead##", ddlCType.SelectedItem.ToString().Trim());
+                        strMsg = Regex.Replace(strMsg, "##comphead##", m => ddlCType.SelectedItem.ToString().Trim(), RegexOptions.IgnoreCase);
                     }
                     string msg = FunctionClassObj.SendSMS(dtTemp.Rows[0]["Authentication_String"].ToString().Trim().Replace("'", ""),
                              mno, Server.HtmlEncode(strMsg));

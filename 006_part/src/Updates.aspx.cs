@@ -31,7 +31,7 @@ public partial class Updates : System.Web.UI.Page
                 }
 
 
-                dtTemp = FunctionClassObj.GetData("SELECT TOP 1 Convert(varchar,GETDATE(),13),Updated_By FROM Company");
+                dtTemp = FunctionClassObj.GetData("SELECT TOP 1 Convert(varchar,Last_Updated_On,13),Updated_By FROM Company");
                 if (dtTemp.Rows.Count > 0)
                 {
                     lblUpdatedOn.Text = dtTemp.Rows[0][0].ToString();
@@ -68,7 +68,7 @@ public partial class Updates : System.Web.UI.Page
     {
         try
         {
-            if (this.FunctionClassObj.ExecuteScalar("SELECT User_Id FROM User_Master WHERE Login_Id = 'Admin' AND CONVERT(Varchar(30),DECRYPTBYPASSPHRASE('YOUR_PASSPHRASE',Login_Password)) = '" + Admin_Password.Text.Trim().Replace("'", "") + "'") == 1)
+            if (this.FunctionClassObj.ExecuteScalar("SELECT User_Id FROM User_Master WHERE Login_Id = 'Admin' AND CONVERT(Varchar(30),DECRYPTBYPASSPHRASE(@passphrase,Login_Password)) = @password", "@passphrase", System.Configuration.ConfigurationManager.AppSettings["PasswordPassphrase"], "@password", Admin_Password.Text.Trim().Replace("'", "")) == 1)
             {
                 System.Threading.Thread.Sleep(1000);
 

@@ -231,7 +231,7 @@ public partial class ImportMaster : MyDataPage
                         if (FileExtension == ".xls")
                         {
                             mystr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + path + @"\" + newFileName + ";Mode=12;Extended Properties='Excel 8.0;HDR=Yes'";
-                            OleDbConnection Excel = new OleDbConnection(mystr);
+                            OleDbConnection Excel = Connection = new OleDbConnection(mystr);
                             Excel.Open();
                             DataTable dts = Excel.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
                             Excel.Close();
@@ -241,7 +241,7 @@ public partial class ImportMaster : MyDataPage
                         else if (FileExtension == ".xlsx")
                         {
                             mystr = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + path + @"\" + newFileName + ";Extended Properties='Excel 12.0 Xml;HDR=YES'";
-                            OleDbConnection Excel = new OleDbConnection(mystr);
+                            OleDbConnection Excel = Connection = new OleDbConnection(mystr);
                             Excel.Open();
                             DataTable dts = Excel.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
                             Excel.Close();
@@ -266,7 +266,7 @@ public partial class ImportMaster : MyDataPage
                         ExcelAdapter.Fill(dtTable);
 
                         DataTable dt = new DataTable();
-                        Cache["dataFile"] = dtTable;
+                        Cache[newFileName] = dtTable;
 
                         dtSchema = (DataTable)ViewState["Schema"];
                         dtFileFields = (DataTable)ViewState["FileFields"];
@@ -297,7 +297,7 @@ public partial class ImportMaster : MyDataPage
 
                         ViewState["FileFields"] = dtFileFields;
                         ViewState["Schema"] = dtSchema;
-                        Label4.Text = "dataFile";
+                        Label4.Text = newFileName;
 
                     }
                     catch (Exception ex)
@@ -359,7 +359,7 @@ public partial class ImportMaster : MyDataPage
             {
                 dtTransaction.Columns.Add("state_name");
             }
-            DataTable dtTranscation2 = (DataTable)Cache["dataFile"];
+            DataTable dtTranscation2 = (DataTable)Cache[Label4.Text];
             DataRow drTransaction;
 
             try
@@ -371,7 +371,7 @@ public partial class ImportMaster : MyDataPage
                     {
                         string str = string.Empty;
 
-                        str = dtTranscation2.Rows[i][dtSchema.Rows[j]["fileFieldName"].ToString()].ToString().Replace("'", "").Replace(";", "").Trim();
+                        str = (dtSchema.Rows[j]["fileFieldName"].ToString() == "No Mapping" ? dtSchema.Rows[j]["constantValue"] : dtTranscation2.Rows[i][dtSchema.Rows[j]["fileFieldName"].ToString()]).ToString().Replace("'", "").Replace(";", "").Trim();
 
                         int fieldLength = FunctionClassObj.StringToInt(dtSchema.Rows[j]["Field_Length"].ToString());
 
@@ -379,16 +379,16 @@ public partial class ImportMaster : MyDataPage
                         {
                             if (dtSchema.Rows[j]["Field_Type"].ToString().ToLower() == "int")
                             {
-                                drTransaction[dtSchema.Rows[j]["tableFieldName"].ToString()] = FunctionClassObj.StringToInt((dtTranscation2.Rows[i][dtSchema.Rows[j]["fileFieldName"].ToString()].ToString())).ToString();
+                                drTransaction[dtSchema.Rows[j]["tableFieldName"].ToString()] = FunctionClassObj.StringToInt(str).ToString();
                             }
                             else if (dtSchema.Rows[j]["Field_Type"].ToString().ToLower() == "decimal")
                             {
 
-                                drTransaction[dtSchema.Rows[j]["tableFieldName"].ToString()] = FunctionClassObj.StringToDecimal((dtTranscation2.Rows[i][dtSchema.Rows[j]["fileFieldName"].ToString()].ToString())).ToString();
+                                drTransaction[dtSchema.Rows[j]["tableFieldName"].ToString()] = FunctionClassObj.StringToDecimal(str).ToString();
                             }
                             else if (dtSchema.Rows[j]["Field_Type"].ToString().ToLower() == "bit")
                             {
-                                drTransaction[dtSchema.Rows[j]["tableFieldName"].ToString()] = FunctionClassObj.StringToBool((dtTranscation2.Rows[i][dtSchema.Rows[j]["fileFieldName"].ToString()].ToString())).ToString();
+                                drTransaction[dtSchema.Rows[j]["tableFieldName"].ToString()] = FunctionClassObj.StringToBool(str).ToString();
                             }
 
                             else if (dtSchema.Rows[j]["Field_Type"].ToString() == "datetime" || dtSchema.Rows[j]["Field_Type"].ToString() == "date")
@@ -439,6 +439,7 @@ public partial class ImportMaster : MyDataPage
             catch (Exception ex)
             {
                 DisplayError("Error Message :" + ex.Message);
+                return;
             }
 
             string str1 = string.Empty;
@@ -494,8 +495,9 @@ public partial class ImportMaster : MyDataPage
                 }
                 if (Import_Type.SelectedIndex == 2)
                 {
-                    Count = FunctionClassObj.ExecuteCommand("INSERT INTO City_Master(State_Id,City_Name) SELECT DISTINCT State_Master.State_Id,City_Name FROM " + tempTableName + ",State_Master WHERE ISNULL(State_Master.State_Name,'')=ISNULL(" + tempTableName + ".State_Name,'') AND State_Master.State_Name NOT IN(SELECT DISTINCT City_Name FROM City_Master WHERE City_Name IS NOT NULL) ");
+                    Count = FunctionClassObj.ExecuteCommand("INSERT INTO City_Master(State_Id,City_Name) SELECT DISTINCT State_Master.State_Id,City_Name FROM " + tempTableName + ",State_Master WHERE ISNULL(State_Master.State_Name,'')=ISNULL(" + tempTableName + ".State_Name,'') AND " + tempTableName + ".City_Name NOT IN(SELECT DISTINCT City_Name FROM City_Master WHERE City_Name IS NOT NULL) ");
                 }
+                FunctionClassObj.ExecuteCommand("DROP TABLE " + tempTableName);
 
                 DisplayMessage(Count + " record(s) inserted successfully!!");
             }
@@ -664,7 +666,7 @@ public partial class ImportMaster : MyDataPage
         dtSchema = (DataTable)ViewState["Schema"];
         UpdateDtWithGridView(gvDatabaseTable, dtSchema);
         ViewState["Schema"] = dtSchema;
-        if (ImportFromType.SelectedValue != "--Select-")
+        if (ImportFromType.SelectedValue != "--Select--")
             importData();
     }
     public bool IsDate(string sDate)

@@ -40,7 +40,7 @@ public partial class login : MyDataPage, System.Web.SessionState.IRequiresSessio
                 ErrorMessage.Text = "Please verify your Current Year Company Code with admin then login!!";
                 return;
             }
-            dtTemp = FunctionClassObj.GetData("SELECT Login_Id,User_Id,User_Name,CONVERT(Varchar(30),DECRYPTBYPASSPHRASE('YOUR_PASSPHRASE',Login_Password)) Password,User_Type FROM User_Master WHERE User_Status = 'Active' AND Login_Id = '" + UserName.Text.Trim().Replace("'", "") + "'");
+            dtTemp = FunctionClassObj.GetData("SELECT Login_Id,User_Id,User_Name,CONVERT(Varchar(30),DECRYPTBYPASSPHRASE(@passphrase,Login_Password)) Password,User_Type FROM User_Master WHERE User_Status = 'Active' AND Login_Id = @loginId", "@passphrase", System.Configuration.ConfigurationManager.AppSettings["PasswordPassphrase"], "@loginId", UserName.Text.Trim().Replace("'", ""));
             if (dtTemp.Rows.Count > 0)
             {
                 if (dtTemp.Rows[0]["Password"].ToString() != Password.Text)

@@ -42,7 +42,7 @@ public partial class Bill_Management_PayBill : MyDataPage, IRequiresSessionState
             bill_amt = 100;
             GetawayCharges = Math.Round((bill_amt / 100 * pgchareges), 2);
             MinPay_amt = Math.Round((bill_amt + GetawayCharges), 2);
-            if (txtPayAmt.Text == "" || Convert.ToDecimal(txtPayAmt.Text) < MinPay_amt || txtPayAmt.Text == "0")
+            if (txtPayAmt.Text == "" || !FunctionClassObj.IsDecimal(txtPayAmt.Text) || Convert.ToDecimal(txtPayAmt.Text) < MinPay_amt || txtPayAmt.Text == "0")
              {
                  DisplayMessage("Your minimun payment amount is : " + MinPay_amt);
                  txtPayAmt.Focus();
@@ -50,35 +50,37 @@ public partial class Bill_Management_PayBill : MyDataPage, IRequiresSessionState
              }
              btnPayAmt.Visible = false;
             dtTemp = FunctionClassObj.GetData("select PG_UserID,PG_Password,PG_ProductID,PG_PortNo,PG_Enable_Setting from Company");
+            bool requested = false;
             if (dtTemp.Rows.Count > 0)
             {
                 if (dtTemp.Rows[0]["PG_Enable_Setting"].ToString().Trim().ToUpper() == "TRUE")
                 {
-                    SendPostRequestNew(Convert.ToDecimal(txtPayAmt.Text), dtTemp.Rows[0]["PG_UserID"].ToString().Trim().Replace("'", ""), dtTemp.Rows[0]["PG_Password"].ToString().Trim().Replace("'", ""), dtTemp.Rows[0]["PG_ProductID"].ToString().Trim().Replace("'", ""), dtTemp.Rows[0]["PG_PortNo"].ToString().Trim().Replace("'", ""));
+                    requested = SendPostRequestNew(Convert.ToDecimal(txtPayAmt.Text), dtTemp.Rows[0]["PG_UserID"].ToString().Trim().Replace("'", ""), dtTemp.Rows[0]["PG_Password"].ToString().Trim().Replace("'", ""), dtTemp.Rows[0]["PG_ProductID"].ToString().Trim().Replace("'", ""), dtTemp.Rows[0]["PG_PortNo"].ToString().Trim().Replace("'", ""));
                 }
                 else
                 {
-                    SendPostRequestNewTestServer(Convert.ToDecimal(txtPayAmt.Text));
+                    requested = SendPostRequestNewTestServer(Convert.ToDecimal(txtPayAmt.Text));
                 }
             }
             btnPayAmt.Visible = true;
-            DisplayMessage("Your payment has been done successfully.");
+            if (requested)
+                DisplayMessage("Your payment has been done successfully.");
         }
     }
-    protected void SendPostRequestNewTestServer(decimal payamt)
+    protected bool SendPostRequestNewTestServer(decimal payamt)
     {
         try
         {
             DateTime time = DateTime.Now;
-            int transaction_Month = DateTime.MinValue.Month;
-            int transaction_Year = DateTime.MinValue.Year;
+            int transaction_Month = time.Month;
+            int transaction_Year = time.Year;
             HttpWebRequest httpreq = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["PG_TestUrl"]);
             httpreq.Method = "POST";
             httpreq.ContentType = "application/x-www-form-urlencoded";
             httpreq.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.2; SV1; CK={CVxk71YSfgiE6+6P6ftT7lWzblrdvMbRqavYf/6OcMIH8wfE6iK7TNkcwFAsxeChX7qRAlQhvPWso3KI6Jthvnvls9scl+OnAEhsgv+tuvs=}; .NET CLR 1.1.4322; .NET CLR 2.0.50727)";
             string param = "login=YOUR_TEST_LOGIN&pass=YOUR_TEST_PASSWORD&ttype=NBFundTransfer&prodid=NSE&amt=" + payamt + "&txncurr=INR&txnscamt=0&clientcode=" +
-            Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Session["UserId"].ToString())) + "=&txnid="
-            + transaction_Month + transaction_Year + Session["UserId"].ToString().Trim() + "&date=" + time + "&custacc=123456789012&ru=http://payportal.example:8077/VerifyPayment.aspx";
+            HttpUtility.UrlEncode(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Session["UserId"].ToString()))) + "=&txnid="
+            + transaction_Month + transaction_Year + Session["UserId"].ToString().Trim() + "&date=" + HttpUtility.UrlEncode(time.ToString()) + "&custacc=123456789012&ru=http://payportal.example:8077/VerifyPayment.aspx";
             byte[] data = UTF8Encoding.UTF8.GetBytes(param);
             httpreq.ContentType = "application/x-www-form-urlencoded";
             httpreq.ContentLength = data.Length;
@@ -106,14 +108,15 @@ public partial class Bill_Management_PayBill : MyDataPage, IRequiresSessionState
 
             httpResponse.Close();
             Response.Redirect(System.Configuration.ConfigurationManager.AppSettings["PG_TestUrl"] + "?" + redirecturl);
-
+            return true;
         }
         catch (Exception ex)
         {
             DisplayMessage(ex.Message);
+            return false;
         }
     }
-    protected void SendPostRequestNew(decimal payamt, string PG_UserID, string PG_Password, string PG_ProductID, string PG_PortNo)
+    protected bool SendPostRequestNew(decimal payamt, string PG_UserID, string PG_Password, string PG_ProductID, string PG_PortNo)
     {
         try
         {
@@ -121,22 +124,23 @@ public partial class Bill_Management_PayBill : MyDataPage, IRequiresSessionState
             int random = rnd.Next(1, 9999);
             DateTime time = System.DateTime.Now;
             int transaction_Month = DateTime.UtcNow.Month;
+            int transaction_Year = DateTime.UtcNow.Year;
             if (transaction_Month == 1)
             {
                 transaction_Month = 12;
+                transaction_Year -= 1;
             }
             else
             {
                 transaction_Month -= 1;
             }
-            int transaction_Year = DateTime.UtcNow.Year;
             HttpWebRequest httpreq = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["PG_LiveUrl"]);
             httpreq.Method = "POST";
             httpreq.ContentType = "application/x-www-form-urlencoded";
             httpreq.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.2; SV1; CK={CVxk71YSfgiE6+6P6ftT7lWzblrdvMbRqavYf/6OcMIH8wfE6iK7TNkcwFAsxeChX7qRAlQhvPWso3KI6Jthvnvls9scl+OnAEhsgv+tuvs=}; .NET CLR 1.1.4322; .NET CLR 2.0.50727)";
-            string param = "login=" + PG_UserID + "&pass=" + PG_Password + "&ttype=NBFundTransfer&prodid=" + PG_ProductID + "&amt=" + payamt + "&txncurr=INR&txnscamt=0&clientcode=" +
-            Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Session["UserId"].ToString())) + "=&txnid="
-            + transaction_Month + transaction_Year + Session["UserId"].ToString().Trim() + "_" + random + "&date=" + time + "&custacc=123456789012&ru=http://payportal.example:8077/VerifyPayment.aspx";
+            string param = "login=" + HttpUtility.UrlEncode(PG_UserID) + "&pass=" + HttpUtility.UrlEncode(PG_Password) + "&ttype=NBFundTransfer&prodid=" + HttpUtility.UrlEncode(PG_ProductID) + "&amt=" + payamt + "&txncurr=INR&txnscamt=0&clientcode=" +
+            HttpUtility.UrlEncode(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Session["UserId"].ToString()))) + "=&txnid="
+            + transaction_Month + transaction_Year + Session["UserId"].ToString().Trim() + "_" + random + "&date=" + HttpUtility.UrlEncode(time.ToString()) + "&custacc=123456789012&ru=http://payportal.example:8077/VerifyPayment.aspx";
             byte[] data = UTF8Encoding.UTF8.GetBytes(param);
             httpreq.ContentType = "application/x-www-form-urlencoded";
             httpreq.ContentLength = data.Length;
@@ -161,11 +165,12 @@ public partial class Bill_Management_PayBill : MyDataPage, IRequiresSessionState
 
             httpResponse.Close();
             Response.Redirect(System.Configuration.ConfigurationManager.AppSettings["PG_LiveUrl"] + "?" + redirecturl);
-
+            return true;
         }
         catch (Exception ex)
         {
             DisplayMessage(ex.Message);
+            return false;
         }
     }
 }

@@ -54,7 +54,7 @@ public partial class Master_TransactionLog : MyDataPage
             filterString = filterData();
             if (filterString != "" && filterString != null)
             {
-                dtb = FunciotnClassObj.GetData(filterString);
+                dtb = FunciotnClassObj.GetData(filterString, "@userId", Convert.ToString(Session["UserId"]));
             }
 
             if (dtb.Rows.Count > 0)
@@ -112,8 +112,12 @@ public partial class Master_TransactionLog : MyDataPage
                 noRecordMsg.Text = "Extension number not found.";
                 return filterString = "";
             }
-            filterString = "select User_ID,TDateTime,Payment_Getaway_TID,Payment_Status,Bank_TID,Paid_Amount,Bank_Name,Payment_Channel,Card_Number,Customer_Name,Customer_Email_ID,Customer_Mobile_No,Billing_Address,Reason,IsTransactionSynchronize from Transaction_Log_Master ";            
         }
+        else
+        {
+            filterString1 = " where 1 = 1 and User_ID = @userId";
+        }
+        filterString = "select User_ID,TDateTime,Payment_Getaway_TID,Payment_Status,Bank_TID,Paid_Amount,Bank_Name,Payment_Channel,Card_Number,Customer_Name,Customer_Email_ID,Customer_Mobile_No,Billing_Address,Reason,IsTransactionSynchronize from Transaction_Log_Master ";
         if (frmDate.Text.Trim() != "" && frmDate.Text != null)
         {
             filterString1 = filterString1 + " and cast(TDateTime as date) >= '" + EscapeSql(FunciotnClassObj.ConvertMdy(frmDate.Text.Trim())) + "'";
@@ -163,7 +167,7 @@ public partial class Master_TransactionLog : MyDataPage
         filterString = filterData();
         if (filterString != "" && filterString != null)
         {
-            dtb = FunciotnClassObj.GetData(filterString);
+            dtb = FunciotnClassObj.GetData(filterString, "@userId", Convert.ToString(Session["UserId"]));
         }
         if (dtb.Rows.Count > 0)
         {

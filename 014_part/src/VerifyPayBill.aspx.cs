@@ -4,6 +4,9 @@ using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Security.Cryptography;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Configuration;
 
 public class Thanks_VerifyPayBill : MyDataPage
 {
@@ -67,12 +70,12 @@ public class Thanks_VerifyPayBill : MyDataPage
             var queryString = Request.Form;
 
             // Response params posted back by the payment gateway
-            string _GetWay_TransactionID = queryString["mmp_txn"].ToString();
-            string _Vpayment_status = queryString["f_code"].ToString();
+            string _GetWay_TransactionID = queryString["mmp_txn"];
+            string _Vpayment_status = queryString["f_code"];
             string _TRANSACTION_ID = Request.Form["mer_txn"];
             string _amont = Request.Form["amt"];
             string _BANK_NAME = Request.Form["bank_name"];
-            string _discriminator = Request.Form["discriminator"];
+            string _discriminator = Request.Form["discriminator"] ?? "";
             string _CardNumber = Request.Form["CardNumber"];
             string _udf1 = Request.Form["udf1"];
             string _udf2 = Request.Form["udf2"];
@@ -105,7 +108,7 @@ public class Thanks_VerifyPayBill : MyDataPage
             {
                 txtPayment_channel.Text = "";
             }
-            if (_Vpayment_status == "Ok")
+            if (_Vpayment_status == "Ok" && IsSignedByGateway())
             {
                 success.Visible = true;
                 fail.Visible = false;
@@ -114,7 +117,7 @@ public class Thanks_VerifyPayBill : MyDataPage
                 txtTStatus.Text = "Transaction Details";
                 lblTransaction_ID_PaymentGetWay.Text = "Transaction ID";
                 if (!string.IsNullOrEmpty(_GetWay_TransactionID))
-                    txtTransaction_ID_PaymentGetWay.Text = _GetWay_TransactionID;
+                    txtTransaction_ID_PaymentGetWay.Text = Server.HtmlEncode(_GetWay_TransactionID);
                 else
                 {
                     txtTransaction_ID_PaymentGetWay.Text = "";
@@ -135,7 +138,7 @@ public class Thanks_VerifyPayBill : MyDataPage
 
                 if (!string.IsNullOrEmpty(_Vpayment_status))
                 {
-                    txtVpaymentStatus.Text = _Vpayment_status;
+                    txtVpaymentStatus.Text = Server.HtmlEncode(_Vpayment_status);
                 }
                 else
                 {
@@ -146,7 +149,7 @@ public class Thanks_VerifyPayBill : MyDataPage
 
 
                 if (!string.IsNullOrEmpty(_TRANSACTION_ID))
-                    txtTransaction_ID.Text = _TRANSACTION_ID;
+                    txtTransaction_ID.Text = Server.HtmlEncode(_TRANSACTION_ID);
                 else
                 {
                     txtTransaction_ID.Text = "";
@@ -162,7 +165,7 @@ public class Thanks_VerifyPayBill : MyDataPage
                 }
 
                 if (!string.IsNullOrEmpty(_BANK_NAME))
-                    txtbankname.Text = _BANK_NAME;
+                    txtbankname.Text = Server.HtmlEncode(_BANK_NAME);
                 else
                 {
                     txtbankname.Text = "0";
@@ -170,7 +173,7 @@ public class Thanks_VerifyPayBill : MyDataPage
                 }
 
                 if (!string.IsNullOrEmpty(_CardNumber))
-                    txtCardNumber.Text = _CardNumber;
+                    txtCardNumber.Text = Server.HtmlEncode(_CardNumber);
                 else
                 {
                     txtCardNumber.Text = "";
@@ -178,7 +181,7 @@ public class Thanks_VerifyPayBill : MyDataPage
                 }
 
                 if (!string.IsNullOrEmpty(_udf1))
-                    txtCustomer_Name.Text = _udf1;
+                    txtCustomer_Name.Text = Server.HtmlEncode(_udf1);
                 else
                 {
                     txtCustomer_Name.Text = "";
@@ -186,7 +189,7 @@ public class Thanks_VerifyPayBill : MyDataPage
                 }
 
                 if (!string.IsNullOrEmpty(_udf2))
-                    txtCustomer_Email_ID.Text = _udf2;
+                    txtCustomer_Email_ID.Text = Server.HtmlEncode(_udf2);
                 else
                 {
                     txtCustomer_Email_ID.Text = "";
@@ -194,7 +197,7 @@ public class Thanks_VerifyPayBill : MyDataPage
                 }
 
                 if (!string.IsNullOrEmpty(_udf3))
-                    txtCustomer_Mobile_No.Text = _udf3;
+                    txtCustomer_Mobile_No.Text = Server.HtmlEncode(_udf3);
                 else
                 {
                     txtCustomer_Mobile_No.Text = "";
@@ -202,7 +205,7 @@ public class Thanks_VerifyPayBill : MyDataPage
                 }
 
                 if (!string.IsNullOrEmpty(_udf4))
-                    txtBilling_Address.Text = _udf4;
+                    txtBilling_Address.Text = Server.HtmlEncode(_udf4);
                 else
                 {
                     txtBilling_Address.Text = "";
@@ -222,6 +225,7 @@ public class Thanks_VerifyPayBill : MyDataPage
                 }
                 catch (Exception err)
                 {
+                    success.Visible = false;
                     lblStatus.Text = err.Message;
                 }
             }
@@ -234,7 +238,7 @@ public class Thanks_VerifyPayBill : MyDataPage
 
                 lblReason_Transaction_fail.Text = "Reason";
                 if (!string.IsNullOrEmpty(desc))
-                    txtReason_Transaction_fail.Text = desc;
+                    txtReason_Transaction_fail.Text = Server.HtmlEncode(desc);
                 else
                 {
                     txtReason_Transaction_fail.Text = "";
@@ -244,7 +248,7 @@ public class Thanks_VerifyPayBill : MyDataPage
 
                 lblTransaction_ID_PaymentGetWayf.Text = "Transaction ID";
                 if (!string.IsNullOrEmpty(_GetWay_TransactionID))
-                    txtTransaction_ID_PaymentGetWayf.Text = _GetWay_TransactionID;
+                    txtTransaction_ID_PaymentGetWayf.Text = Server.HtmlEncode(_GetWay_TransactionID);
                 else
                 {
                     txtTransaction_ID_PaymentGetWayf.Text = "";
@@ -255,7 +259,7 @@ public class Thanks_VerifyPayBill : MyDataPage
                 lblVpaymentStatusf.Text = "Payment Status";
 
                 if (!string.IsNullOrEmpty(_Vpayment_status))
-                    txtVpaymentStatusf.Text = _Vpayment_status;
+                    txtVpaymentStatusf.Text = Server.HtmlEncode(_Vpayment_status);
                 else
                 {
                     txtVpaymentStatusf.Text = "";
@@ -271,7 +275,7 @@ public class Thanks_VerifyPayBill : MyDataPage
         {
 
 
-            if ((email != null))
+            if (!string.IsNullOrEmpty(email))
             {
                 dtTemp = FunctionClassObj.GetData(@"SELECT Company_EMailId,EMail_Server,EMail_Password,SMTP_Port,Enable_SSl, Company_Logo FROM Company");
                 string emailsubject = "";
@@ -306,18 +310,18 @@ public class Thanks_VerifyPayBill : MyDataPage
     {
         try
         {
-            if ((mno != null))
+            if (!string.IsNullOrEmpty(mno))
             {
                 dtTemp = FunctionClassObj.GetData(@"select Authentication_String,isnull(sms_BillPayment_Receiving,'') sms_complaint_entry from Company");
                 if (dtTemp.Rows.Count > 0)
                 {
                     string PaymentTemplateMsg = dtTemp.Rows[0]["sms_complaint_entry"].ToString().Trim().Replace("'", "");
 
-                    PaymentTemplateMsg = PaymentTemplateMsg.ToLower().Contains("##user##") ? PaymentTemplateMsg.Replace("##user##", uid.Trim()) : PaymentTemplateMsg;
-                    PaymentTemplateMsg = PaymentTemplateMsg.ToLower().Contains("##payamt##") ? PaymentTemplateMsg.Replace("##Payamt##", Math.Round(Convert.ToDecimal(amt), 2).ToString()) : PaymentTemplateMsg;
-                    PaymentTemplateMsg = PaymentTemplateMsg.ToLower().Contains("##tid##") ? PaymentTemplateMsg.Replace("##TID##", Transaction_ID.Trim()) : PaymentTemplateMsg;
-                    PaymentTemplateMsg = PaymentTemplateMsg.ToLower().Contains("##month##") ? PaymentTemplateMsg.Replace("##month##", "July") : PaymentTemplateMsg;
-                    PaymentTemplateMsg = PaymentTemplateMsg.ToLower().Contains("##paymenttype##") ? PaymentTemplateMsg.Replace("##paymenttype##", paymenttype.Trim()) : PaymentTemplateMsg;
+                    PaymentTemplateMsg = PaymentTemplateMsg.ToLower().Contains("##user##") ? Regex.Replace(PaymentTemplateMsg, "##user##", m => uid.Trim(), RegexOptions.IgnoreCase) : PaymentTemplateMsg;
+                    PaymentTemplateMsg = PaymentTemplateMsg.ToLower().Contains("##payamt##") ? Regex.Replace(PaymentTemplateMsg, "##payamt##", m => Math.Round(Convert.ToDecimal(amt), 2).ToString(), RegexOptions.IgnoreCase) : PaymentTemplateMsg;
+                    PaymentTemplateMsg = PaymentTemplateMsg.ToLower().Contains("##tid##") ? Regex.Replace(PaymentTemplateMsg, "##tid##", m => Transaction_ID.Trim(), RegexOptions.IgnoreCase) : PaymentTemplateMsg;
+                    PaymentTemplateMsg = PaymentTemplateMsg.ToLower().Contains("##month##") ? Regex.Replace(PaymentTemplateMsg, "##month##", m => DateTime.Now.AddMonths(-1).ToString("MMMM"), RegexOptions.IgnoreCase) : PaymentTemplateMsg;
+                    PaymentTemplateMsg = PaymentTemplateMsg.ToLower().Contains("##paymenttype##") ? Regex.Replace(PaymentTemplateMsg, "##paymenttype##", m => paymenttype.Trim(), RegexOptions.IgnoreCase) : PaymentTemplateMsg;
 
                     var response = FunctionClassObj.SendSMS(dtTemp.Rows[0]["Authentication_String"].ToString().Trim().Replace("'", ""), "91" + mno, Server.HtmlEncode(PaymentTemplateMsg));
                     if (!response.Contains("Message Submitted"))
@@ -334,6 +338,18 @@ public class Thanks_VerifyPayBill : MyDataPage
         {
             lblStatus.Text = EEx.Message;
         }
+    }
+
+    // The gateway signs its answer: HMAC-SHA512, keyed by its response hash key (web.config PG_ResponseHashKey),
+    // of mmp_txn, mer_txn, f_code, prod, discriminator, amt and bank_txn, as lower-case hex in "signature".
+    bool IsSignedByGateway()
+    {
+        string key = ConfigurationManager.AppSettings["PG_ResponseHashKey"];
+        if (string.IsNullOrEmpty(key))
+            return false;
+        string signed = Request.Form["mmp_txn"] + Request.Form["mer_txn"] + Request.Form["f_code"] + Request.Form["prod"] + Request.Form["discriminator"] + Request.Form["amt"] + Request.Form["bank_txn"];
+        using (HMACSHA512 hmac = new HMACSHA512(Encoding.UTF8.GetBytes(key)))
+            return BitConverter.ToString(hmac.ComputeHash(Encoding.UTF8.GetBytes(signed))).Replace("-", "").ToLower() == (Request.Form["signature"] ?? "").ToLower();
     }
 
 }

@@ -128,7 +128,7 @@ public partial class State_Master : MyDataPage
                 }
                 break;
             case "Save":
-                if (lblEditRight.Text == "False")
+                if ((lblMode.Text == "Add" ? lblAddRight.Text : lblEditRight.Text) == "False")
                 {
                     Master.DisplayError("Access Denied.");
                     return;
@@ -187,7 +187,7 @@ public partial class State_Master : MyDataPage
             Master.DisplayError("Record already Edited/Deleted by some other user.");
             return false;
         }
-        if (FunctionClassObj.CheckExisting(TableName, "State_Name = '" + State_Name.Text.Replace("'", "").Trim() + "'", lblMode.Text, rowId))
+        if (FunctionClassObj.CheckExisting(TableName, "State_Name = '" + State_Name.Text.Trim().Replace("'", "''") + "'", lblMode.Text, rowId))
         {
             Master.DisplayError("Record already Exists.");
             return false;
@@ -430,7 +430,7 @@ public partial class State_Master : MyDataPage
                     cmdText = cmdText + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
                     if (ddSearch1.SelectedValue.Substring(0, 1) == "n" && FunctionClassObj.IsDecimal(txtSearch1.Text.Trim()) == false)
                     {
-                        Master.DisplayMessage("Search Value should be Numeric");
+                        Master.DisplayError("Search Value should be Numeric");
                         currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
                         GetData();
                         DisplayData();

@@ -149,6 +149,7 @@ static class Sql
             switch (u)
             {
                 case "ISNULL": t[i] = "ifnull"; break;
+                case "NVL": if (fox) t[i] = "ifnull"; break;
                 case "SCOPE_IDENTITY": t[i] = "last_insert_rowid"; break;
                 case "ENCRYPTBYPASSPHRASE": t[i] = "tenc"; break;
                 case "DECRYPTBYPASSPHRASE": t[i] = "tdec"; break;
