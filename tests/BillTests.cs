@@ -33,6 +33,14 @@ namespace BillingSite.Tests
             Assert.True(web.SignIn(user, password));
             return web;
         }
+
+        // A client still signed in as web is, whose session has expired.
+        public static WebFormClient SessionExpired(WebFormClient web)
+        {
+            var expired = new WebFormClient();
+            foreach (Cookie c in web.Cookies.GetAllCookies()) if (c.Name != "ASP.NET_SessionId") expired.Cookies.Add(c);
+            return expired;
+        }
     }
 
     public class BillTests
@@ -96,8 +104,7 @@ namespace BillingSite.Tests
         public void CallReportsSendsAnExpiredSessionToLogin()
         {
             using var web = BillPages.SignedIn("2001", "pass2001");
-            using var expired = new WebFormClient();
-            foreach (Cookie c in web.Cookies.GetAllCookies()) if (c.Name != "ASP.NET_SessionId") expired.Cookies.Add(c);
+            using var expired = BillPages.SessionExpired(web);
             expired.Get("Bill Management/CallReports.aspx");
             Assert.Equal(HttpStatusCode.Found, expired.Status);
             Assert.Contains("Login.aspx", expired.Location);

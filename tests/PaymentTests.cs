@@ -135,6 +135,11 @@ namespace BillingSite.Tests
 
             var log = TransactionLog("2001");
             Assert.Matches($"<td>{tid}</td><td>Ok</td><td>{bank}</td><td>150.50</td>", log);
+
+            using var expired = BillPages.SessionExpired(web);
+            Return(expired, "Ok", tid + "e", bank + "e");
+            Assert.Contains("Transaction proceed successfully", expired.Html);
+            Assert.Equal(1L, AdminDb.Scalar("SELECT COUNT(1) FROM Transaction_Log_Master WHERE Payment_Getaway_TID = @t", ("@t", tid + "e")));
         }
 
         [Fact]

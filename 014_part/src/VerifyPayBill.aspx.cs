@@ -212,14 +212,14 @@ public class Thanks_VerifyPayBill : MyDataPage
                     _udf4 = "";
                 }
 
-                SendEmail(Session["UserId"].ToString().Trim().Replace("'", ""), _udf3, _udf2, _amont.Trim(), _TRANSACTION_ID, txtPayment_channel.Text);
-                SendSMS(Session["UserId"].ToString().Trim().Replace("'", ""), _udf3, _udf2, _amont.Trim(), _TRANSACTION_ID, txtPayment_channel.Text);
+                SendEmail(Convert.ToString(Session["UserId"]).Trim().Replace("'", ""), _udf3, _udf2, _amont.Trim(), _TRANSACTION_ID, txtPayment_channel.Text);
+                SendSMS(Convert.ToString(Session["UserId"]).Trim().Replace("'", ""), _udf3, _udf2, _amont.Trim(), _TRANSACTION_ID, txtPayment_channel.Text);
 
                 string ch_strSQL;
                 try
                 {
                     ch_strSQL = @"insert into Transaction_Log_Master (User_ID,Payment_Getaway_TID,Payment_Status,Bank_TID,Paid_Amount,Bank_Name,Payment_Channel,Card_Number,Customer_Name,Customer_Email_ID,Customer_Mobile_No,Billing_Address) values" +
-                   "('" + Session["UserId"].ToString().Trim().Replace("'", "") + "','" + _GetWay_TransactionID.Trim().Replace("'", "") + "','" + _Vpayment_status.Trim().Replace("'", "") + "','" + _TRANSACTION_ID.Trim().Replace("'", "") + "','" + Math.Round(Convert.ToDecimal(_amont.Trim().Replace("'", "")), 2) + "','" + _BANK_NAME.Trim().Replace("'", "") + "','" + txtPayment_channel.Text.Trim().Replace("'", "") + "','" + _CardNumber.Trim().Replace("'", "") + "','" + _udf1.Trim().Replace("'", "") + "','" + _udf2.Trim().Replace("'", "") + "','" + _udf3.Trim().Replace("'", "") + "','" + _udf4.Trim().Replace("'", "") + "')";
+                   "('" + Convert.ToString(Session["UserId"]).Trim().Replace("'", "") + "','" + _GetWay_TransactionID.Trim().Replace("'", "") + "','" + _Vpayment_status.Trim().Replace("'", "") + "','" + _TRANSACTION_ID.Trim().Replace("'", "") + "','" + Math.Round(Convert.ToDecimal(_amont.Trim().Replace("'", "")), 2) + "','" + _BANK_NAME.Trim().Replace("'", "") + "','" + txtPayment_channel.Text.Trim().Replace("'", "") + "','" + _CardNumber.Trim().Replace("'", "") + "','" + _udf1.Trim().Replace("'", "") + "','" + _udf2.Trim().Replace("'", "") + "','" + _udf3.Trim().Replace("'", "") + "','" + _udf4.Trim().Replace("'", "") + "')";
                    
                     FunctionClassObj.ExecuteCommand(ch_strSQL);
                 }
