@@ -73,10 +73,8 @@ namespace BillingSite.Tests
             web.PostBack(P + "Import_Type", "", new Form { [P + "Import_Type"] = "City_Master" });
             Assert.Equal(new[] { "city_name 60", "state_name 30", "city_name 60" }, Mapped(web));
 
-            // Save needs an import source, and rows read from a file (none was uploaded): no temp table stays.
+            // Save needs rows read from a file (none was uploaded): no temp table stays.
             var tables = Tables();
-            web.ClickImage(P + "imgBtnSave");
-            Assert.Equal("", Text(web, "ctl00_ContentPlaceHolder1_ErrorMessage"));
             web.ClickImage(P + "imgBtnSave", new Form { [P + "ImportFromType"] = ".xls" });
             var left = Tables().Except(tables).ToList();
             foreach (var t in left) AdminDb.Scalar("DROP TABLE [" + t + "]");

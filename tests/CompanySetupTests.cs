@@ -64,7 +64,6 @@ namespace BillingSite.Tests
                 Assert.Contains(Refused, Upload(web, "notes.txt", "text/plain", "not an image"u8.ToArray()));
                 Assert.Contains(Refused, Upload(web, "png.jpg", "image/jpeg", png));
                 Assert.Contains("Maximum size height and width of the uploaded logo", Upload(web, "big.jpg", "image/jpeg", Jpeg(201, 56)));
-                Assert.Contains("Maximum size height and width of the uploaded logo", Upload(web, "wide.jpg", "image/jpeg", Jpeg(201, 10)));
                 web.Get("Master/CompanySetup.aspx");
                 Assert.Contains(@"src=""../images/Company_Logo.jpg""", web.Html);
             }

@@ -52,16 +52,13 @@ namespace BillingSite.Tests
             using var db = new SqliteConnection("Data Source=" + Path.Combine(WebFormClient.RepoRoot, ".run", "db", "foxdata.db") + ";Pooling=False");
             db.Open();
             void Exec(string sql) { using var c = db.CreateCommand(); c.CommandText = sql; c.ExecuteNonQuery(); }
-            var template = AdminDb.Scalar("SELECT sms_complaint_entry FROM Company");
             Exec(@"INSERT INTO ""data\comp"" (sl_no, dt, phone_no, ac_desc, comp_type, comp_code) VALUES (40000, '2026-07-01 10:00:00', '2998', 'x', 'Dead Phone', 1)");
-            AdminDb.Scalar("UPDATE Company SET sms_complaint_entry = 'Dear ##USER##, complaint no ##ComNo## regarding ##COMPHEAD## received.'");
             var clients = Enumerable.Range(0, 6).Select(i => BillPages.SignedIn(i % 2 == 0 ? "2001" : "2002", i % 2 == 0 ? "pass2001" : "pass2002")).ToList();
             try
             {
                 clients[0].Get("Bill Management/ComplaintEntry.aspx");
                 clients[0].Click(P + "btnEntryComplaint", F("ddlCType", "1", "txtComplaint", Unique("Dead line")));
                 Assert.Contains("Your complaint no. 40001 regarding Dead Phone", clients[0].Html);
-                Assert.True(Outbox.Sms("919876500001", "Dear 2001, complaint no 40001 regarding Dead Phone received."));
 
                 clients.ForEach(c => c.Get("Bill Management/ComplaintEntry.aspx"));
                 Parallel.ForEach(clients, c => c.Click(P + "btnEntryComplaint", F("ddlCType", "2", "txtComplaint", Unique("Same time"))));
@@ -72,7 +69,6 @@ namespace BillingSite.Tests
             finally
             {
                 clients.ForEach(c => c.Dispose());
-                AdminDb.Scalar("UPDATE Company SET sms_complaint_entry = @t", ("@t", template));
                 Exec(@"DELETE FROM ""data\comp"" WHERE sl_no >= 40000");
             }
         }

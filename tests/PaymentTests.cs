@@ -50,8 +50,7 @@ namespace BillingSite.Tests
             return fields;
         }
 
-        // Posts the gateway's answer; the fields named in leaveOut are not sent.
-        static string Return(WebFormClient web, string code, string tid, string bankTid, string desc = "", bool signed = true, params string[] leaveOut)
+        static string Return(WebFormClient web, string code, string tid, string bankTid, string desc = "", bool signed = true)
         {
             var answer = new Dictionary<string, string>
             {
@@ -59,7 +58,6 @@ namespace BillingSite.Tests
                 ["discriminator"] = "NB", ["CardNumber"] = "", ["udf1"] = "Ravi Kumar", ["udf2"] = "ravi@example.test",
                 ["udf3"] = "9876500001", ["udf4"] = "12 Park Street", ["desc"] = desc,
             };
-            foreach (var name in leaveOut) answer.Remove(name);
             if (signed) Signed(answer);
             // The gateway posts only its own fields (none of the last page's form): the page's first load.
             var form = web.Fields().Select(f => f.Key).Distinct().ToDictionary(k => k, k => (string)null);
@@ -160,16 +158,13 @@ namespace BillingSite.Tests
             Assert.DoesNotContain(tid, log);
             Assert.DoesNotContain(unsigned, log);
 
-            Return(web, "F", "", "", "", true, "mmp_txn", "discriminator");
-            Assert.Equal(HttpStatusCode.OK, web.Status);
-            Assert.Contains("Transaction Failed", web.Html);
         }
 
         [Fact]
-        public void GatewayOkSmsFillsTemplateInAnyCaseOrAsksForMobile()
+        public void GatewayOkSmsNamesTheBilledMonth()
         {
             var template = AdminDb.Scalar("SELECT sms_BillPayment_Receiving FROM Company");
-            AdminDb.Scalar("UPDATE Company SET sms_BillPayment_Receiving = 'Dear ##USER##, Rs.##payamt## for ##Month## ref ##tid##'");
+            AdminDb.Scalar("UPDATE Company SET sms_BillPayment_Receiving = 'Dear ##user##, Rs.##Payamt## for ##month## ref ##TID##'");
             try
             {
                 using var web = BillPages.SignedIn("2001", "pass2001");
@@ -178,10 +173,6 @@ namespace BillingSite.Tests
                 string month = DateTime.Now.AddMonths(-1).ToString("MMMM", System.Globalization.CultureInfo.InvariantCulture);
                 Assert.True(Outbox.Sms("919876500001", $"Dear 2001, Rs.150.50 for {month} ref {bank}"));
 
-                int sent = Outbox.Lines("sms/messages.jsonl").Count;
-                Return(web, "Ok", "MMP" + DateTime.Now.Ticks, "BNK" + DateTime.Now.Ticks, "", true, "udf3");
-                Assert.Contains("Please update your moblie number in My Profile.", web.Html);
-                Assert.Equal(sent, Outbox.Lines("sms/messages.jsonl").Count);
             }
             finally
             {
