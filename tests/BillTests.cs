@@ -1,6 +1,5 @@
 using System.Net;
 using System.Text.RegularExpressions;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace BillingSite.Tests
@@ -138,10 +137,7 @@ namespace BillingSite.Tests
         public void CallGridPagesAt200Rows()
         {
             // No page adds calls: 201 calls of a made-up extension go straight into the FoxPro data, and out again.
-            using var db = new SqliteConnection("Data Source=" + Path.Combine(WebFormClient.RepoRoot, ".run", "db", "foxdata.db") + ";Pooling=False");
-            db.Open();
-            void Exec(string sql) { using var c = db.CreateCommand(); c.CommandText = sql; c.ExecuteNonQuery(); }
-            Exec(@"WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 201)
+            AdminDb.Fox(@"WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 201)
                    INSERT INTO ""data\outgoing"" SELECT '2998', 'T9', '2026-07-01 10:00:00', '2026-07-01', '0' || i, 'Pune', 1, 1, 1.0 FROM n");
             try
             {
@@ -154,7 +150,7 @@ namespace BillingSite.Tests
             }
             finally
             {
-                Exec(@"DELETE FROM ""data\outgoing"" WHERE phone_no = '2998'");
+                AdminDb.Fox(@"DELETE FROM ""data\outgoing"" WHERE phone_no = '2998'");
             }
         }
 

@@ -1,5 +1,4 @@
 using System.Text.Json;
-using Microsoft.Data.Sqlite;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -49,10 +48,7 @@ namespace BillingSite.Tests
         [Fact]
         public void ComplaintNumbersGrowPastShortRangeAndStayUnique()
         {
-            using var db = new SqliteConnection("Data Source=" + Path.Combine(WebFormClient.RepoRoot, ".run", "db", "foxdata.db") + ";Pooling=False");
-            db.Open();
-            void Exec(string sql) { using var c = db.CreateCommand(); c.CommandText = sql; c.ExecuteNonQuery(); }
-            Exec(@"INSERT INTO ""data\comp"" (sl_no, dt, phone_no, ac_desc, comp_type, comp_code) VALUES (40000, '2026-07-01 10:00:00', '2998', 'x', 'Dead Phone', 1)");
+            AdminDb.Fox(@"INSERT INTO ""data\comp"" (sl_no, dt, phone_no, ac_desc, comp_type, comp_code) VALUES (40000, '2026-07-01 10:00:00', '2998', 'x', 'Dead Phone', 1)");
             var clients = Enumerable.Range(0, 6).Select(i => BillPages.SignedIn(i % 2 == 0 ? "2001" : "2002", i % 2 == 0 ? "pass2001" : "pass2002")).ToList();
             try
             {
@@ -69,7 +65,7 @@ namespace BillingSite.Tests
             finally
             {
                 clients.ForEach(c => c.Dispose());
-                Exec(@"DELETE FROM ""data\comp"" WHERE sl_no >= 40000");
+                AdminDb.Fox(@"DELETE FROM ""data\comp"" WHERE sl_no >= 40000");
             }
         }
 

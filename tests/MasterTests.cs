@@ -203,9 +203,14 @@ namespace BillingSite.Tests
     // The site's SQLite data, for effects no page shows and for restoring what a test changed.
     internal static class AdminDb
     {
-        public static object Scalar(string sql, params (string, object)[] args)
+        public static object Scalar(string sql, params (string, object)[] args) => Run("billing.db", sql, args);
+
+        // The stand-in's FoxPro data, for rows that no page adds.
+        public static object Fox(string sql) => Run("foxdata.db", sql);
+
+        static object Run(string file, string sql, params (string, object)[] args)
         {
-            using var con = new SqliteConnection("Data Source=" + Path.Combine(WebFormClient.RepoRoot, ".run", "db", "billing.db"));
+            using var con = new SqliteConnection("Data Source=" + Path.Combine(WebFormClient.RepoRoot, ".run", "db", file) + ";Pooling=False");
             con.Open();
             using var cmd = con.CreateCommand();
             cmd.CommandText = sql;

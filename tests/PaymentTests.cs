@@ -157,7 +157,6 @@ namespace BillingSite.Tests
             var log = TransactionLog("2001");
             Assert.DoesNotContain(tid, log);
             Assert.DoesNotContain(unsigned, log);
-
         }
 
         [Fact]
@@ -172,7 +171,6 @@ namespace BillingSite.Tests
                 Return(web, "Ok", "MMP" + DateTime.Now.Ticks, bank);
                 string month = DateTime.Now.AddMonths(-1).ToString("MMMM", System.Globalization.CultureInfo.InvariantCulture);
                 Assert.True(Outbox.Sms("919876500001", $"Dear 2001, Rs.150.50 for {month} ref {bank}"));
-
             }
             finally
             {
