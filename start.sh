@@ -14,7 +14,7 @@ stale() # target, sources...: true if target is missing or a source file is newe
     [ ! -e "$t" ] || [ -n "$(find "$@" \( -name bin -o -name obj \) -prune -o \
         -type f \( -name '*.cs' -o -name '*.csproj' -o -name '*.sql' \) -newer "$t" -print -quit 2>/dev/null)" ]
 }
-if [ -f src/BillingSite.csproj ] && stale web/bin/BillingSite.dll src *_part/src 018_ASP/src stubs/AjaxControlToolkit stubs/EO.Web stubs/CrystalDecisions; then
+if [ -f src/BillingSite.csproj ] && stale web/bin/BillingSite.dll src stubs/AjaxControlToolkit stubs/EO.Web stubs/CrystalDecisions; then
     dotnet build src/BillingSite.csproj -nologo -v q
 fi
 if [ -f stubs/tds/TdsStandIn.csproj ] && stale stubs/tds/bin/TdsStandIn.dll stubs/tds; then
