@@ -20,7 +20,7 @@ public class Bill_Management_BillRegister : MyDataPage, IRequiresSessionState
     protected HtmlTableRow tradmin;
     protected DropDownList ddlBilllst;
     protected Button ViewBill;
-    FunciotnClass FunctionClassObj = new FunciotnClass();
+    FunctionClass FunctionClassObj = new FunctionClass();
     DataTable dt = new DataTable();
     string TableName1, TableName2, Bill_Sdate, Bill_Edate;
     string[] LYear;

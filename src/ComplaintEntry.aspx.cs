@@ -11,7 +11,7 @@ using System.Web.UI.HtmlControls;
 
 public partial class Bill_Management_ComplaintEntry : System.Web.UI.Page
 {
-    FunciotnClass FunctionClassObj = new FunciotnClass();
+    FunctionClass FunctionClassObj = new FunctionClass();
     DataTable dtTemp = new DataTable();
     // Complaint numbers are the highest number + 1: one submission at a time reads and uses it.
     static readonly object ComplaintNumberLock = new object();

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Data.SqlClient;
 public partial class _Default : System.Web.UI.Page 
 {
-    FunciotnClass FunciotnClassObj = new FunciotnClass();
+    FunctionClass FunctionClassObj = new FunctionClass();
 
     /// <summary>
     /// Runs on every request, postbacks included, so the title is set again from getSWTitle each
@@ -17,6 +17,6 @@ public partial class _Default : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         // Page.Title requires a head element with runat="server", otherwise setting it throws.
-        Title = FunciotnClassObj.getSWTitle(); 
+        Title = FunctionClassObj.getSWTitle(); 
     }
 }

@@ -10,7 +10,7 @@ using System.Web.UI.HtmlControls;
 
 public partial class MenuControl_MenuControl : System.Web.UI.UserControl
 {
-    FunciotnClass FunciotnClassObj = new FunciotnClass();
+    FunctionClass FunctionClassObj = new FunctionClass();
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!IsPostBack)
@@ -33,7 +33,7 @@ public partial class MenuControl_MenuControl : System.Web.UI.UserControl
                 // 'Bill Management' and Form_Url 'X.aspx' give '../Bill Management/X.aspx'.
                 // Sorting by Sub_Menu_Type and then Order_No groups the sub-items before the rows
                 // are appended below.
-                dtTemp = FunciotnClassObj.GetData("SELECT Menu_Type,ISNULL(Convert(Varchar,Sub_Menu_Name),Menu_Name) Sub_Menu_Type,CASE WHEN Sub_Menu_Name IS NULL THEN NULL ELSE Menu_Name END Menu_Name,CASE WHEN MENU_Type='Master' THEN '../Master/' + Form_Url ELSE '../' + menu_type + '/' + Form_Url END Form_Url,Left_icon_Path,ISeperator FROM Menu_Master WHERE Show_In_Menu = 1 and (Menu_Type = 'Bill Management' or Menu_Type='Master') and Menu_Name!='Pay Bill' and Menu_Name!='My Profile' ORDER BY Menu_Master.Sub_Menu_Type,Order_No");
+                dtTemp = FunctionClassObj.GetData("SELECT Menu_Type,ISNULL(Convert(Varchar,Sub_Menu_Name),Menu_Name) Sub_Menu_Type,CASE WHEN Sub_Menu_Name IS NULL THEN NULL ELSE Menu_Name END Menu_Name,CASE WHEN MENU_Type='Master' THEN '../Master/' + Form_Url ELSE '../' + menu_type + '/' + Form_Url END Form_Url,Left_icon_Path,ISeperator FROM Menu_Master WHERE Show_In_Menu = 1 and (Menu_Type = 'Bill Management' or Menu_Type='Master') and Menu_Name!='Pay Bill' and Menu_Name!='My Profile' ORDER BY Menu_Master.Sub_Menu_Type,Order_No");
 
                 // Insert the Home row at the top and the System rows at the end
                 DataRow dr1 = dtTemp.NewRow();
@@ -91,7 +91,7 @@ public partial class MenuControl_MenuControl : System.Web.UI.UserControl
             {
                 // Other users see only Bill Management entries, with no Master or System pages
                 // except Logout.
-                dtTemp = FunciotnClassObj.GetData("SELECT Menu_Type,ISNULL(Convert(Varchar,Sub_Menu_Name),Menu_Name) Sub_Menu_Type,CASE WHEN Sub_Menu_Name IS NULL THEN NULL ELSE Menu_Name END Menu_Name,CASE WHEN MENU_Type='Master' THEN '../Master/' + Form_Url ELSE '../' + menu_type + '/' + Form_Url END Form_Url,Left_icon_Path,ISeperator FROM Menu_Master WHERE Show_In_Menu = 1 and Menu_Type = 'Bill Management' ORDER BY Menu_Master.Sub_Menu_Type,Order_No");
+                dtTemp = FunctionClassObj.GetData("SELECT Menu_Type,ISNULL(Convert(Varchar,Sub_Menu_Name),Menu_Name) Sub_Menu_Type,CASE WHEN Sub_Menu_Name IS NULL THEN NULL ELSE Menu_Name END Menu_Name,CASE WHEN MENU_Type='Master' THEN '../Master/' + Form_Url ELSE '../' + menu_type + '/' + Form_Url END Form_Url,Left_icon_Path,ISeperator FROM Menu_Master WHERE Show_In_Menu = 1 and Menu_Type = 'Bill Management' ORDER BY Menu_Master.Sub_Menu_Type,Order_No");
 
 
                 // Insert the Home row at the top and the Logout row at the end

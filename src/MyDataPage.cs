@@ -11,7 +11,7 @@ using System.Web.UI.WebControls;
 /// </summary>
 public class MyDataPage : System.Web.UI.Page
 {
-    protected FunciotnClass FunctionClassObj = new FunciotnClass();
+    protected FunctionClass FunctionClassObj = new FunctionClass();
     protected DataTable dtTemp = new DataTable();
     protected DataTable dtMain = new DataTable();
     protected string TableName;

@@ -10,7 +10,7 @@ using System.Web.UI.HtmlControls;
 
 public partial class Updates : System.Web.UI.Page
 {
-    FunciotnClass FunctionClassObj = new FunciotnClass();
+    FunctionClass FunctionClassObj = new FunctionClass();
     DataTable dtTemp = new DataTable();
     private static string Last_Update_Date = DateTime.Now.ToString("dd MMMM yyyy hh:mm:ss:fff");
 

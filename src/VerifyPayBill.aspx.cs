@@ -45,7 +45,7 @@ public class Thanks_VerifyPayBill : MyDataPage
     protected HtmlGenericControl fail;
     protected Panel p1;
 
-    FunciotnClass FunctionClassObj = new FunciotnClass();
+    FunctionClass FunctionClassObj = new FunctionClass();
 
     protected global::System.Web.Profile.DefaultProfile Profile
     {

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 
 public partial class Bill_Management_CallReports : MyDataPage
 {
-    FunciotnClass FunciotnClassObj = new FunciotnClass();
+    FunctionClass FunctionClassObj = new FunctionClass();
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -62,7 +62,7 @@ public partial class Bill_Management_CallReports : MyDataPage
         {
             if (filterData()!="" && filterData()!=null)
             {
-                dt = FunciotnClassObj.ODBCGetData(filterData().ToString());
+                dt = FunctionClassObj.ODBCGetData(filterData().ToString());
             }
             if (dt.Rows.Count > 0)
             {
@@ -137,7 +137,7 @@ public partial class Bill_Management_CallReports : MyDataPage
         }
         if (frmDate.Text.Trim() != "" && frmDate.Text != null)
         {
-            frm = frm + " and date >= ctod('" + FunciotnClassObj.ConvertMdy(frmDate.Text.Trim().Replace("'", "")) + "')";
+            frm = frm + " and date >= ctod('" + FunctionClassObj.ConvertMdy(frmDate.Text.Trim().Replace("'", "")) + "')";
         }
         else
         {
@@ -149,7 +149,7 @@ public partial class Bill_Management_CallReports : MyDataPage
         }
         if (ToDate.Text.Trim() != "" && ToDate.Text != null)
         {
-            frm = frm + " and date <= ctod('" + FunciotnClassObj.ConvertMdy(ToDate.Text.Trim().Replace("'", "")) + "')";
+            frm = frm + " and date <= ctod('" + FunctionClassObj.ConvertMdy(ToDate.Text.Trim().Replace("'", "")) + "')";
         }
         else
         {
@@ -199,7 +199,7 @@ public partial class Bill_Management_CallReports : MyDataPage
 
         if (filterData() != "" && filterData() != null)
         {
-            dt1 = FunciotnClassObj.ODBCGetData(filterData().ToString());
+            dt1 = FunctionClassObj.ODBCGetData(filterData().ToString());
         }
 
         if (dt1.Rows.Count > 0)

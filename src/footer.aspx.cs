@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 
 public partial class Footer : System.Web.UI.Page
 {
-    protected FunciotnClass FunciotnClassObj;
+    protected FunctionClass FunctionClassObj;
     protected void Page_Load(object sender, EventArgs e)
     {
 
@@ -16,7 +16,7 @@ public partial class Footer : System.Web.UI.Page
 
     public Footer()
     {
-       // Web Forms builds a new page per request, so each request gets its own FunciotnClass.
-       FunciotnClassObj=new FunciotnClass();
+       // Web Forms builds a new page per request, so each request gets its own FunctionClass.
+       FunctionClassObj=new FunctionClass();
     }
 }

@@ -19,7 +19,7 @@ public class Admin_LoginMessage : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        FunciotnClass fc = new FunciotnClass();
+        FunctionClass fc = new FunctionClass();
         // Title is set on every request, postbacks included, so the browser title always follows
         // the current configured site name.
         this.Title = fc.getSWTitle();

@@ -17,7 +17,7 @@ public class Bill_Management_PreviewReport : MyDataPage
     protected CrystalReportViewer CrystalReportViewer1;
     protected HtmlForm form1;
     ComplaintRegister complaintRegister = new ComplaintRegister();
-    FunciotnClass FunciotnClassObj = new FunciotnClass();
+    FunctionClass FunctionClassObj = new FunctionClass();
     Ledger dsLedger = new Ledger();
     ViewBill dsViewBill = new ViewBill();
     ReportDocument myReport = new ReportDocument();

@@ -8,7 +8,7 @@ using System.Data.SqlClient;
 
 public partial class Master_TransactionLog : MyDataPage
 {
-    FunciotnClass FunciotnClassObj = new FunciotnClass();
+    FunctionClass FunctionClassObj = new FunctionClass();
 
     public override void VerifyRenderingInServerForm(System.Web.UI.Control control)
     {
@@ -54,7 +54,7 @@ public partial class Master_TransactionLog : MyDataPage
             filterString = filterData();
             if (filterString != "" && filterString != null)
             {
-                dtb = FunciotnClassObj.GetData(filterString, "@userId", Convert.ToString(Session["UserId"]));
+                dtb = FunctionClassObj.GetData(filterString, "@userId", Convert.ToString(Session["UserId"]));
             }
 
             if (dtb.Rows.Count > 0)
@@ -120,7 +120,7 @@ public partial class Master_TransactionLog : MyDataPage
         filterString = "select User_ID,TDateTime,Payment_Getaway_TID,Payment_Status,Bank_TID,Paid_Amount,Bank_Name,Payment_Channel,Card_Number,Customer_Name,Customer_Email_ID,Customer_Mobile_No,Billing_Address,Reason,IsTransactionSynchronize from Transaction_Log_Master ";
         if (frmDate.Text.Trim() != "" && frmDate.Text != null)
         {
-            filterString1 = filterString1 + " and cast(TDateTime as date) >= '" + EscapeSql(FunciotnClassObj.ConvertMdy(frmDate.Text.Trim())) + "'";
+            filterString1 = filterString1 + " and cast(TDateTime as date) >= '" + EscapeSql(FunctionClassObj.ConvertMdy(frmDate.Text.Trim())) + "'";
         }
         else if (Convert.ToString(Session["UserId"]) == "1")
         {
@@ -129,7 +129,7 @@ public partial class Master_TransactionLog : MyDataPage
         }
         if (ToDate.Text.Trim() != "" && ToDate.Text != null)
         {
-            filterString1 = filterString1 + " and cast(TDateTime as date) <= '" + EscapeSql(FunciotnClassObj.ConvertMdy(ToDate.Text.Trim())) + "'";
+            filterString1 = filterString1 + " and cast(TDateTime as date) <= '" + EscapeSql(FunctionClassObj.ConvertMdy(ToDate.Text.Trim())) + "'";
         }
         else if (Convert.ToString(Session["UserId"]) == "1")
         {
@@ -167,7 +167,7 @@ public partial class Master_TransactionLog : MyDataPage
         filterString = filterData();
         if (filterString != "" && filterString != null)
         {
-            dtb = FunciotnClassObj.GetData(filterString, "@userId", Convert.ToString(Session["UserId"]));
+            dtb = FunctionClassObj.GetData(filterString, "@userId", Convert.ToString(Session["UserId"]));
         }
         if (dtb.Rows.Count > 0)
         {

@@ -23,7 +23,7 @@ public class UnAuthorize : System.Web.UI.Page, System.Web.SessionState.IRequires
         // Reset on every load, including postbacks, so a button hidden by an earlier click
         // reappears.
         ImageButton1.Visible = true;
-        FunciotnClass fc = new FunciotnClass();
+        FunctionClass fc = new FunctionClass();
         Title = fc.getSWTitle();
     }
     protected void ImageButton1_Click(object sender, ImageClickEventArgs e)

@@ -5,6 +5,6 @@
     <title></title>
 </head>
 <body style="text-align:center;font-size:small">
-    <%= Server.HtmlEncode(FunciotnClassObj.getSWTitle()) %> &copy; <%= DateTime.Now.Year %>
+    <%= Server.HtmlEncode(FunctionClassObj.getSWTitle()) %> &copy; <%= DateTime.Now.Year %>
 </body>
 </html>

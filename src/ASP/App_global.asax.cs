@@ -28,7 +28,7 @@ namespace ASP
         {
             // 在出现未处理的错误时运行的代码
 
-            FunciotnClass.LastException = Server.GetLastError().GetBaseException();
+            FunctionClass.LastException = Server.GetLastError().GetBaseException();
 
         }
 

@@ -13,7 +13,7 @@ using System.Web.UI.WebControls;
 /// Data and utility calls: SQL Server through ConnectionString, FoxPro through ODBCConnectionString.
 /// New SQL passes its values as name/value pairs ("@name", value, ...).
 /// </summary>
-public class FunciotnClass
+public class FunctionClass
 {
     public static Exception LastException;
 
