@@ -128,7 +128,7 @@ public class Bill_Management_BillRegister : MyDataPage, IRequiresSessionState
                     if (dt.Rows.Count > 0 && Session["UserAddress"] != null)
                     {
                         Session["Print_BillDt"] = dt;
-                        ScriptManager.RegisterClientScriptBlock(Page, GetType(), "", "window.open('PreviewReport.aspx?AccountName=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(AddAcName[1].Trim().ToString())) + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+                        ScriptManager.RegisterClientScriptBlock(Page, GetType(), "", "window.open('PreviewReport.aspx?AccountName=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(AddAcName[1].Trim())) + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
                     }
                     else
                     {

@@ -102,7 +102,7 @@ public class CityMaster : MyDataPage
                 IsAuthenticatedUser(Path.GetFileName(HttpContext.Current.Request.Url.AbsolutePath), Path.GetFileNameWithoutExtension(HttpContext.Current.Request.Url.AbsolutePath), Convert.ToString(Session["UserId"]), ref lblAddRight, ref lblEditRight, ref lblDelRight);
                 GetData();
                 DisplayData();
-                Tool_Bar_Option.Text = FunctionClassObj.ExecuteScalarString(("SELECT TOP 1 Tool_Bar_Option FROM Company"));
+                Tool_Bar_Option.Text = FunctionClassObj.ExecuteScalarString("SELECT TOP 1 Tool_Bar_Option FROM Company");
 
                 if (dtMain.Rows.Count <= 0)
                     lblMode.Text = "";
@@ -542,7 +542,7 @@ public class CityMaster : MyDataPage
                     strSQL = strSQL + Search_Opr1.SelectedValue + " '" + txtSearch.Text.Trim().Replace("'", "") + "' ";
                 }
 
-                if (ddSearch1.SelectedValue.ToString() != "--Select--")
+                if (ddSearch1.SelectedValue != "--Select--")
                 {
                     strSQL = strSQL + RadioButtonList1.SelectedValue + " [" + ddSearch1.SelectedItem.Text + "]";
 

@@ -276,10 +276,10 @@ public partial class ImportMaster : MyDataPage
                         {
                             for (int j = 0; j < dtTable.Columns.Count; j++)
                             {
-                                string strHeader = dtTable.Columns[j].ColumnName.ToString().ToLower().Replace(" ", "_").Trim();
+                                string strHeader = dtTable.Columns[j].ColumnName.ToLower().Replace(" ", "_").Trim();
                                 if (dtSchema.Rows[i][1].ToString().ToLower() == strHeader)
                                 {
-                                    dtSchema.Rows[i]["fileFieldName"] = dtTable.Columns[j].ColumnName.ToString().ToLower();
+                                    dtSchema.Rows[i]["fileFieldName"] = dtTable.Columns[j].ColumnName.ToLower();
                                     break;
                                 }
                             }
@@ -288,7 +288,7 @@ public partial class ImportMaster : MyDataPage
                         for (int j = 0; j < dtTable.Columns.Count; j++)
                         {
                             DataRow dr1 = dtFileFields.NewRow();
-                            dr1[0] = dtTable.Columns[j].ColumnName.ToString().ToLower();
+                            dr1[0] = dtTable.Columns[j].ColumnName.ToLower();
                             dtFileFields.Rows.Add(dr1);
                         }
 

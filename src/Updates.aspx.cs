@@ -106,7 +106,7 @@ public partial class Updates : System.Web.UI.Page
 
         try
         {
-            if (this.FunctionClassObj.ExecuteScalar("SELECT Form_Id from Menu_Master WHERE Form_Url = '" + Convert.ToString(Form_Url).Replace("'", "''") + "'") > 0)
+            if (this.FunctionClassObj.ExecuteScalar("SELECT Form_Id from Menu_Master WHERE Form_Url = '" + Form_Url.Replace("'", "''") + "'") > 0)
             {
                 isExist = true;
             }
@@ -127,7 +127,7 @@ public partial class Updates : System.Web.UI.Page
     {
         if (this.isMenuExist(Form_Url) == false)
         {
-            this.FunctionClassObj.ExecuteCommand("INSERT INTO Menu_Master (Form_Url,Menu_Name,Menu_Type,Order_No,Sub_Menu_Type,Show_In_Menu,Left_Icon_Path) Values('"+Convert.ToString(Form_Url).Replace("'", "''")+"','"+Convert.ToString(Menu_Name).Replace("'", "''")+"','"+Convert.ToString(Menu_Type).Replace("'", "''")+"',"+Order_No+","+Sub_Menu_Type+","+RegisteredModule+",'"+Convert.ToString(LeftIconPath).Replace("'", "''")+"')");
+            this.FunctionClassObj.ExecuteCommand("INSERT INTO Menu_Master (Form_Url,Menu_Name,Menu_Type,Order_No,Sub_Menu_Type,Show_In_Menu,Left_Icon_Path) Values('"+Form_Url.Replace("'", "''")+"','"+Menu_Name.Replace("'", "''")+"','"+Menu_Type.Replace("'", "''")+"',"+Order_No+","+Sub_Menu_Type+","+RegisteredModule+",'"+LeftIconPath.Replace("'", "''")+"')");
         }
     }
 

@@ -58,7 +58,7 @@ public class Thanks_VerifyPayBill : MyDataPage
     }
     public new ReportMaster Master
     {
-        get { return ((ReportMaster)(((System.Web.UI.Page)(this)).Master)); }
+        get { return (ReportMaster)base.Master; }
     }
 
     protected void Page_Load(object sender, EventArgs e)
@@ -84,23 +84,23 @@ public class Thanks_VerifyPayBill : MyDataPage
 
             string desc = Request.Form["desc"];
 
-            if (_discriminator.ToString().ToUpper() == "CC")
+            if (_discriminator.ToUpper() == "CC")
             {
                 txtPayment_channel.Text = "Credit Cards";
             }
-            else if (_discriminator.ToString().ToUpper() == "NB")
+            else if (_discriminator.ToUpper() == "NB")
             {
                 txtPayment_channel.Text = "Net banking";
             }
-            else if (_discriminator.ToString().ToUpper() == "DC")
+            else if (_discriminator.ToUpper() == "DC")
             {
                 txtPayment_channel.Text = "Debit Card";
             }
-            else if (_discriminator.ToString().ToUpper() == "IM")
+            else if (_discriminator.ToUpper() == "IM")
             {
                 txtPayment_channel.Text = "IMPS";
             }
-            else if (_discriminator.ToString().ToUpper() == "MX")
+            else if (_discriminator.ToUpper() == "MX")
             {
                 txtPayment_channel.Text = "American Express Cards";
             }
@@ -293,9 +293,9 @@ public class Thanks_VerifyPayBill : MyDataPage
 
                 var responseEm = FunctionClassObj.SendMail(email.Trim().Replace("'", ""), dtTemp.Rows[0]["Company_EMailId"].ToString(), emailsubject, emailMessage, dtTemp.Rows[0]["EMail_Server"].ToString(), true, dtTemp.Rows[0]["Company_EMailId"].ToString(), dtTemp.Rows[0]["EMail_Password"].ToString(), dtTemp.Rows[0]["SMTP_Port"].ToString(), Convert.ToBoolean(dtTemp.Rows[0]["Enable_SSL"].ToString()));
 
-                if (responseEm.ToString() != "E-Mail has been sent successfully.")
+                if (responseEm != "E-Mail has been sent successfully.")
                 {
-                    lblStatus.Text = responseEm.ToString();
+                    lblStatus.Text = responseEm;
                 }
 
             }

@@ -62,7 +62,7 @@ public partial class Bill_Management_CallReports : MyDataPage
         {
             if (filterData()!="" && filterData()!=null)
             {
-                dt = FunctionClassObj.ODBCGetData(filterData().ToString());
+                dt = FunctionClassObj.ODBCGetData(filterData());
             }
             if (dt.Rows.Count > 0)
             {
@@ -199,7 +199,7 @@ public partial class Bill_Management_CallReports : MyDataPage
 
         if (filterData() != "" && filterData() != null)
         {
-            dt1 = FunctionClassObj.ODBCGetData(filterData().ToString());
+            dt1 = FunctionClassObj.ODBCGetData(filterData());
         }
 
         if (dt1.Rows.Count > 0)

@@ -55,7 +55,7 @@ public class Bill_Management_PreviewReport : MyDataPage
                 if (!dt.Columns.Contains("image_stream"))
                 {
                     dt.Columns.Add("image_stream", Type.GetType("System.Byte[]"));
-                    LoadImage(dt.Rows[0], "image_stream", Server.MapPath("~/Report/Images/sunlogo.jpg").ToString());
+                    LoadImage(dt.Rows[0], "image_stream", Server.MapPath("~/Report/Images/sunlogo.jpg"));
                 }
                 // Merge with preserveChanges true and MissingSchemaAction.Ignore copies only the
                 // columns the typed Ledger table already defines; extra session columns are
@@ -81,12 +81,12 @@ public class Bill_Management_PreviewReport : MyDataPage
                 if (!dt.Columns.Contains("image_stream1"))
                 {
                     dt.Columns.Add("image_stream1", Type.GetType("System.Byte[]"));
-                    LoadImage(dt.Rows[0], "image_stream1", Server.MapPath("~/Report/Images/sign.bmp").ToString());
+                    LoadImage(dt.Rows[0], "image_stream1", Server.MapPath("~/Report/Images/sign.bmp"));
                 }
                 if (!dt.Columns.Contains("image_stream2"))
                 {
                     dt.Columns.Add("image_stream2", Type.GetType("System.Byte[]"));
-                    LoadImage(dt.Rows[0], "image_stream2", Server.MapPath("~/Report/Images/Sun_Bill.jpg").ToString());
+                    LoadImage(dt.Rows[0], "image_stream2", Server.MapPath("~/Report/Images/Sun_Bill.jpg"));
                 }
                 dsViewBill._ViewBill.Merge(dt, true, MissingSchemaAction.Ignore);
                 myReport.Load(Server.MapPath("../Report/Bill/ViewBill.rpt"));
@@ -105,7 +105,7 @@ public class Bill_Management_PreviewReport : MyDataPage
                 if (!dt.Columns.Contains("image_stream"))
                 {
                     dt.Columns.Add("image_stream", Type.GetType("System.Byte[]"));
-                    LoadImage(dt.Rows[0], "image_stream", Server.MapPath("~/Report/Images/sunlogo.jpg").ToString());
+                    LoadImage(dt.Rows[0], "image_stream", Server.MapPath("~/Report/Images/sunlogo.jpg"));
                 }
                 // The merged typed table is filled, but the report is bound to the raw session
                 // table, so the report sees every column of dt.

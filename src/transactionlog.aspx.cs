@@ -18,7 +18,7 @@ public partial class Master_TransactionLog : MyDataPage
     {
         if (!IsPostBack)
         {
-            if (Session["ClientID"] != (object)"" && Session["ClientID"] != null && Session["Current_Comp_code"] != (object)"" && Session["Current_Comp_code"] != null)
+            if (Session["ClientID"] != "" && Session["ClientID"] != null && Session["Current_Comp_code"] != "" && Session["Current_Comp_code"] != null)
             {
                 if(Convert.ToString(Session["UserId"])=="1")
                 {
