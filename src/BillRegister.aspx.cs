@@ -75,8 +75,6 @@ public class Bill_Management_BillRegister : MyDataPage, IRequiresSessionState
                 lblLedgerFinYearText.Visible = true;
                 lblLedgerFinYearText.Text = "From " + lSDate + " To " + lEdate;
 
-                TableName1 = "";
-                TableName2 = "";
                 TableName1 = Session["Current_Comp_code"].ToString() + "\\bill";
                 TableName2 = Session["Current_Comp_code"].ToString() + "\\bill1";
                 
@@ -118,8 +116,6 @@ public class Bill_Management_BillRegister : MyDataPage, IRequiresSessionState
                 int BillNo;
                 if (ddlBilllst.SelectedValue != "--Select--" && int.TryParse(ddlBilllst.SelectedValue, out BillNo))
                 {
-                    TableName1 = "";
-                    TableName2 = "";
                     TableName1 = Session["Current_Comp_code"].ToString() + "\\bill";
                     TableName2 = Session["Current_Comp_code"].ToString() + "\\bill1";
                     string SqlStr = "SELECT bill.Bill_no,From,to,Due_date,Bill_dt,bill.slab,amount,phone_no ,bill1.local_pul,bill1.std_pul,bill1.isd_pul,bill1.tot_mtr,bill1.dis_mtr,bill1.curr_mtr,bill1.inter_call,bill1.inc_call,bill1.add_amt,bill1.plan_acall,bill1.plan_call ,bill1.rent + a_rent as MRent,bill1.call_chrg,call_det,cli,bill1.o_charges,bill1.dis,vas1_rem,vas1_amt,vas2_rem,vas2_amt,bill1.tax,bill1.e_cess,bill1.p_comm_amt,bill1.sec + bill1.ins as sec_inc,bill1.amount as CrBillCharges,o_label ,pr_b_amt,pr_pmt,pr_dis,pr_bal,amt_due,amt_due_a,pr_pmt_dt from " + TableName1 + "," + TableName2 + " where bill.bill_no = bill1.bill_no AND ac_desc = '" + Session["AccountName"].ToString().Replace("'", "") + "' and bill.Bill_no=" + BillNo + "";
@@ -153,21 +149,17 @@ public class Bill_Management_BillRegister : MyDataPage, IRequiresSessionState
         lblLedgerFinYearText.Visible = true;
         lblLedgerFinYearText.Text = "From " + lSDate + " To " + lEdate;
 
-        TableName1 = "";
-        TableName2 = "";
         TableName1 = Session["Current_Comp_code"].ToString() + "\\bill";
         TableName2 = Session["Current_Comp_code"].ToString() + "\\bill1";
 
         if (Convert.ToString(Session["UserId"]) == "1")
         {
-            string CompCode = "";
-            CompCode = Session["Current_Comp_code"].ToString() + "\\mast";
+            string CompCode = Session["Current_Comp_code"].ToString() + "\\mast";
             string CheckData = "SELECT ac_desc,Ac_add1 FROM " + CompCode + " WHERE user_id='" + txtExtensionNo.Text.Trim().Replace("'", "") + "'";
             dt = FunctionClassObj.ODBCGetData(CheckData);
             if (dt.Rows.Count > 0)
             {
-                string ExtNo = "";
-                ExtNo = dt.Rows[0]["ac_desc"].ToString().Trim();
+                string ExtNo = dt.Rows[0]["ac_desc"].ToString().Trim();
                 Session["AccountName"] = dt.Rows[0]["ac_desc"].ToString().Trim();
                 Session["UserAddress"] = dt.Rows[0]["Ac_add1"].ToString().Trim();
                 

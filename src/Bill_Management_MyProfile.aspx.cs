@@ -22,7 +22,6 @@ public class Bill_Management_MyProfile : MyDataPage, System.Web.SessionState.IRe
     {
         if (!IsPostBack)
         {
-            TableName = "";
             TableName = Session["Current_Comp_code"].ToString() + "\\" + "mast";
 
             dt = FunctionClassObj.ODBCGetData("SELECT fax,E_mail FROM " + TableName + " WHERE user_id='" + Session["UserID"].ToString().Trim().Replace("'", string.Empty) + "'");
@@ -37,7 +36,6 @@ public class Bill_Management_MyProfile : MyDataPage, System.Web.SessionState.IRe
     {
         if (txtPhoneNo.Text != "" || txtEmailId.Text != "")
         {
-            TableName = "";
             TableName = Session["Current_Comp_code"].ToString() + "\\" + "mast";
             FunctionClassObj.ODBCExecuteCommand("Update " + TableName + " set fax='" + txtPhoneNo.Text.Trim().Replace("'", string.Empty) + "' , E_mail='" + txtEmailId.Text.Trim().Replace("'", string.Empty) + "' WHERE user_id='" + Session["UserID"].ToString().Trim().Replace("'", string.Empty) + "'");
             DisplayMessage("Record updated sucessfully.");

@@ -491,7 +491,6 @@ public class CityMaster : MyDataPage
         try
         {
             string strField = string.Empty;
-            int cnt = 0;
             for (int i = 0; i < ddSearch.Items.Count; i++)
             {
                 if (ddSearch.Items[i].Value != "--Select--")
@@ -504,7 +503,6 @@ public class CityMaster : MyDataPage
                     {
                         strField = strField + ", " + ddSearch.Items[i].Value.Substring(1) + " AS [" + ddSearch.Items[i].Text + "]";
                     }
-                    cnt++;
                 }
             }
 

@@ -91,16 +91,14 @@ public partial class Bill_Management_ComplaintEntry : System.Web.UI.Page
                         {
                             if (Convert.ToString(Session["UserId"]) != "1")
                             {
-                                int intComplaintNo = 0;
-                                intComplaintNo = Convert.ToInt32(dt.Rows[0]["max_complaint_no"]);
+                                int intComplaintNo = Convert.ToInt32(dt.Rows[0]["max_complaint_no"]);
                                 SendEmail(intComplaintNo);
                                 SendSMS(intComplaintNo);
                                 lblCMsg.Text = "Your complaint no. " + Convert.ToString(intComplaintNo) + " regarding " + ddlCType.SelectedItem + " has been received.It will be attend shortly. " + lblCMsg.Text;
                             }
                             else if (txtExtensionNo.Text != "")
                             {
-                                string strCommon = "";
-                                strCommon = Session["Current_Comp_code"].ToString() + "\\mast";
+                                string strCommon = Session["Current_Comp_code"].ToString() + "\\mast";
                                 dtTemp = FunctionClassObj.ODBCGetData("SELECT user_id,fax,E_mail FROM " + strCommon + " WHERE user_id='" + txtExtensionNo.Text.Trim().Replace("'", "") + "'");
                                 if (dtTemp.Rows.Count > 0)
                                 {

@@ -53,7 +53,6 @@ public partial class ImportMaster : MyDataPage
                 dtSchema = importSchemacs.dtSchema;
                 dtTemp = FunctionClassObj.getColumnsinaTable(Import_Type.SelectedValue);
                 int i = dtTemp.Rows.Count - 1;
-                dtTemp.Copy();
                 if (Import_Type.SelectedIndex == 1)
                 {
                     for (; i >= 0; i--)
@@ -217,8 +216,6 @@ public partial class ImportMaster : MyDataPage
                 {
                     lblFileName.Text = Path.GetFileName(FileToUpload.PostedFile.FileName).Replace("'", "");
 
-                    DateTime dt2 = System.DateTime.Now;
-                    string insertDate = dt2.ToString();
                     lblInsertDate.Text = System.DateTime.Now.ToString("MM/dd/yyyy hh:mm:ss");
 
                     string newFileName = DateTime.Now.ToString("yyMMddmmssffff") + FileExtension;
@@ -256,8 +253,6 @@ public partial class ImportMaster : MyDataPage
                         }
 
                         Connection = new OleDbConnection(mystr);
-                        OleDbCommand ExcelCommand = new OleDbCommand(query, Connection);
-
                         OleDbDataAdapter ExcelAdapter = new OleDbDataAdapter(query, Connection);
                         DataTable dtTable = new DataTable();
 
@@ -265,7 +260,6 @@ public partial class ImportMaster : MyDataPage
 
                         ExcelAdapter.Fill(dtTable);
 
-                        DataTable dt = new DataTable();
                         Cache[newFileName] = dtTable;
 
                         dtSchema = (DataTable)ViewState["Schema"];
@@ -342,8 +336,7 @@ public partial class ImportMaster : MyDataPage
 
             string tempTableName = "Temp" + DateTime.Now.ToString("ddMMyyyyhhmmssffff");
 
-            DataTable dtTransaction = null;
-            dtTransaction = FunctionClassObj.GetSchema(Import_Type.SelectedValue);
+            DataTable dtTransaction = FunctionClassObj.GetSchema(Import_Type.SelectedValue);
 
             if (Import_Type.SelectedIndex == 1)
             {
@@ -369,9 +362,7 @@ public partial class ImportMaster : MyDataPage
                     drTransaction = dtTransaction.NewRow();
                     for (int j = 0; j < dtSchema.Rows.Count; j++)
                     {
-                        string str = string.Empty;
-
-                        str = (dtSchema.Rows[j]["fileFieldName"].ToString() == "No Mapping" ? dtSchema.Rows[j]["constantValue"] : dtTranscation2.Rows[i][dtSchema.Rows[j]["fileFieldName"].ToString()]).ToString().Replace("'", "").Replace(";", "").Trim();
+                        string str = (dtSchema.Rows[j]["fileFieldName"].ToString() == "No Mapping" ? dtSchema.Rows[j]["constantValue"] : dtTranscation2.Rows[i][dtSchema.Rows[j]["fileFieldName"].ToString()]).ToString().Replace("'", "").Replace(";", "").Trim();
 
                         int fieldLength = FunctionClassObj.StringToInt(dtSchema.Rows[j]["Field_Length"].ToString());
 
@@ -446,8 +437,6 @@ public partial class ImportMaster : MyDataPage
             int Count = 0;
             try
             {
-                str1 = string.Empty;
-                Count = 0;
                 FunctionClassObj.ExecuteCommand("SELECT * INTO " + tempTableName + " FROM " + Import_Type.SelectedValue + " WHERE 1 = 2");
 
 
@@ -678,10 +667,9 @@ public partial class ImportMaster : MyDataPage
 
         if (sDate.IndexOf(' ') > 0)
             sDate = sDate.Substring(0, sDate.IndexOf(' '));
-        string strcheckstring = sDate;
         string[] dates;
         char[] delimiter = new char[] { '/' };
-        dates = strcheckstring.Split(delimiter);
+        dates = sDate.Split(delimiter);
         if (dates.GetLength(0) != 3)
         {
             return false;
@@ -710,11 +698,10 @@ public partial class ImportMaster : MyDataPage
         {
             return dmy;
         }
-        string str = dmy;
         string[] strval;
         string returnString;
         char[] delimiter = new char[] { '/' };
-        strval = str.Split(delimiter);
+        strval = dmy.Split(delimiter);
         returnString = strval[0] + "/" + strval[1] + "/" + strval[2];
         return returnString;
     }

@@ -67,11 +67,10 @@ public class Thanks_VerifyPayBill : MyDataPage
         {
             success.Visible = false;
             fail.Visible = false;
-            var queryString = Request.Form;
 
             // Response params posted back by the payment gateway
-            string _GetWay_TransactionID = queryString["mmp_txn"];
-            string _Vpayment_status = queryString["f_code"];
+            string _GetWay_TransactionID = Request.Form["mmp_txn"];
+            string _Vpayment_status = Request.Form["f_code"];
             string _TRANSACTION_ID = Request.Form["mer_txn"];
             string _amont = Request.Form["amt"];
             string _BANK_NAME = Request.Form["bank_name"];

@@ -28,8 +28,7 @@ public partial class login : MyDataPage, System.Web.SessionState.IRequiresSessio
     {
         try
         {
-            DataTable dtTemp2 = new DataTable();
-            dtTemp2 = FunctionClassObj.ODBCGetData("SELECT comp_code,fin_year FROM data\\company WHERE defa_comp = .t. order BY comp_code desc");
+            DataTable dtTemp2 = FunctionClassObj.ODBCGetData("SELECT comp_code,fin_year FROM data\\company WHERE defa_comp = .t. order BY comp_code desc");
             if (dtTemp2.Rows.Count > 0)
             {
                 Session["Current_Comp_code"] = dtTemp2.Rows[0]["comp_code"].ToString();
@@ -72,8 +71,7 @@ public partial class login : MyDataPage, System.Web.SessionState.IRequiresSessio
                 DataTable DtUser = new DataTable();
                 if (UserName.Text.Trim().Replace("'", "") != "" && Password.Text.Trim().Replace("'", "") != "")
                 {
-                    string SessComp_Master = "";
-                    SessComp_Master = Session["Current_Comp_code"].ToString() + "\\mast";
+                    string SessComp_Master = Session["Current_Comp_code"].ToString() + "\\mast";
                     DtUser = FunctionClassObj.ODBCGetData("SELECT user_id,ac_desc,fax,E_mail,Ac_add1 FROM " + SessComp_Master + " WHERE user_id='" + UserName.Text.Trim().Replace("'", "") + "' and password='" + Password.Text.Trim().Replace("'", "") + "'");
 
                     if (DtUser.Rows.Count > 0)

@@ -47,8 +47,7 @@ public class Bill_Management_PreviewReport : MyDataPage
             // bill or complaint table left in the same session.
             if (Session["Print_LedgerDt"] != null)
             {
-                DataTable dt = new DataTable();
-                dt = (DataTable)Session["Print_LedgerDt"];
+                DataTable dt = (DataTable)Session["Print_LedgerDt"];
                 // The column check makes a repeat load reuse the session table without reading the
                 // image again; only the first row gets the logo, and an empty table throws here
                 // and lands in the catch below.
@@ -75,9 +74,7 @@ public class Bill_Management_PreviewReport : MyDataPage
             }
             else if (Session["Print_BillDt"] != null && Session["UserAddress"] != null)
             {
-                DataTable dt = new DataTable();
-                dt.Clear();
-                dt = (DataTable)Session["Print_BillDt"];
+                DataTable dt = (DataTable)Session["Print_BillDt"];
                 if (!dt.Columns.Contains("image_stream1"))
                 {
                     dt.Columns.Add("image_stream1", Type.GetType("System.Byte[]"));
@@ -99,9 +96,7 @@ public class Bill_Management_PreviewReport : MyDataPage
             }
             else if (Session["Print_dtComplaintRegister"] != null)
             {
-                DataTable dt = new DataTable();
-                dt.Clear();
-                dt = (DataTable)Session["Print_dtComplaintRegister"];
+                DataTable dt = (DataTable)Session["Print_dtComplaintRegister"];
                 if (!dt.Columns.Contains("image_stream"))
                 {
                     dt.Columns.Add("image_stream", Type.GetType("System.Byte[]"));

@@ -93,7 +93,6 @@ public partial class Master_TransactionLog : MyDataPage
         string filterString1 = "";
 
         string filterString = "";
-        filterString1 = "";
         if (Convert.ToString(Session["UserId"]) == "1")
         {
             if (txtExtensionFrm.Text != "")
@@ -163,8 +162,7 @@ public partial class Master_TransactionLog : MyDataPage
     protected void printExcel_Click(object sender, EventArgs e)
     {
         DataTable dtb = new DataTable();
-        string filterString = "";
-        filterString = filterData();
+        string filterString = filterData();
         if (filterString != "" && filterString != null)
         {
             dtb = FunctionClassObj.GetData(filterString, "@userId", Convert.ToString(Session["UserId"]));
