@@ -154,17 +154,17 @@ public class Bill_Management_BillRegister : MyDataPage, IRequiresSessionState
 
         if (Convert.ToString(Session["UserId"]) == "1")
         {
-            string CompCode = Session["Current_Comp_code"].ToString() + "\\mast";
-            string CheckData = "SELECT ac_desc,Ac_add1 FROM " + CompCode + " WHERE user_id='" + txtExtensionNo.Text.Trim().Replace("'", "") + "'";
+            string MastTable = Session["Current_Comp_code"].ToString() + "\\mast";
+            string CheckData = "SELECT ac_desc,Ac_add1 FROM " + MastTable + " WHERE user_id='" + txtExtensionNo.Text.Trim().Replace("'", "") + "'";
             dt = FunctionClassObj.ODBCGetData(CheckData);
             if (dt.Rows.Count > 0)
             {
-                string ExtNo = dt.Rows[0]["ac_desc"].ToString().Trim();
+                string AccountName = dt.Rows[0]["ac_desc"].ToString().Trim();
                 Session["AccountName"] = dt.Rows[0]["ac_desc"].ToString().Trim();
                 Session["UserAddress"] = dt.Rows[0]["Ac_add1"].ToString().Trim();
                 
 
-                FunctionClassObj.ODBCBindDropDown(ref ddlBilllst, "SELECT DISTINCT bill.Bill_no,'Bill No ' + ALLTRIM(STR(bill.Bill_no)) + '  ' + DTOC(From) + '-' + DTOC(to) as aa from " + TableName1 + "," + TableName2 + " where bill.bill_no = bill1.bill_no AND ac_desc = '" + ExtNo.Trim().Replace("'", "") + "'");
+                FunctionClassObj.ODBCBindDropDown(ref ddlBilllst, "SELECT DISTINCT bill.Bill_no,'Bill No ' + ALLTRIM(STR(bill.Bill_no)) + '  ' + DTOC(From) + '-' + DTOC(to) as aa from " + TableName1 + "," + TableName2 + " where bill.bill_no = bill1.bill_no AND ac_desc = '" + AccountName.Trim().Replace("'", "") + "'");
 
             }
             else

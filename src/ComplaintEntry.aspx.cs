@@ -98,8 +98,8 @@ public partial class Bill_Management_ComplaintEntry : System.Web.UI.Page
                             }
                             else if (txtExtensionNo.Text != "")
                             {
-                                string strCommon = Session["Current_Comp_code"].ToString() + "\\mast";
-                                dtTemp = FunctionClassObj.ODBCGetData("SELECT user_id,fax,E_mail FROM " + strCommon + " WHERE user_id='" + txtExtensionNo.Text.Trim().Replace("'", "") + "'");
+                                string strMastTable = Session["Current_Comp_code"].ToString() + "\\mast";
+                                dtTemp = FunctionClassObj.ODBCGetData("SELECT user_id,fax,E_mail FROM " + strMastTable + " WHERE user_id='" + txtExtensionNo.Text.Trim().Replace("'", "") + "'");
                                 if (dtTemp.Rows.Count > 0)
                                 {
                                     string strUserId;

@@ -352,17 +352,17 @@ public partial class ImportMaster : MyDataPage
             {
                 dtTransaction.Columns.Add("state_name");
             }
-            DataTable dtTranscation2 = (DataTable)Cache[Label4.Text];
+            DataTable dtFileData = (DataTable)Cache[Label4.Text];
             DataRow drTransaction;
 
             try
             {
-                for (int i = 0; i < dtTranscation2.Rows.Count; i++)
+                for (int i = 0; i < dtFileData.Rows.Count; i++)
                 {
                     drTransaction = dtTransaction.NewRow();
                     for (int j = 0; j < dtSchema.Rows.Count; j++)
                     {
-                        string str = (dtSchema.Rows[j]["fileFieldName"].ToString() == "No Mapping" ? dtSchema.Rows[j]["constantValue"] : dtTranscation2.Rows[i][dtSchema.Rows[j]["fileFieldName"].ToString()]).ToString().Replace("'", "").Replace(";", "").Trim();
+                        string str = (dtSchema.Rows[j]["fileFieldName"].ToString() == "No Mapping" ? dtSchema.Rows[j]["constantValue"] : dtFileData.Rows[i][dtSchema.Rows[j]["fileFieldName"].ToString()]).ToString().Replace("'", "").Replace(";", "").Trim();
 
                         int fieldLength = FunctionClassObj.StringToInt(dtSchema.Rows[j]["Field_Length"].ToString());
 
@@ -596,19 +596,19 @@ public partial class ImportMaster : MyDataPage
             }
 
 
-            CheckBox chkfiter = (CheckBox)e.Row.FindControl("dataFilter");
-            if (chkfiter != null)
+            CheckBox chkFilter = (CheckBox)e.Row.FindControl("dataFilter");
+            if (chkFilter != null)
             {
                 //********check for data filter fields***************
                 if (dtSchema.Rows[e.Row.RowIndex]["dataFilter"].ToString() == "True")
                 {
-                    chkfiter.Checked = true;
-                    chkfiter.Enabled = false;
+                    chkFilter.Checked = true;
+                    chkFilter.Enabled = false;
                 }
                 else
                 {
-                    chkfiter.Checked = false;
-                    chkfiter.Enabled = true;
+                    chkFilter.Checked = false;
+                    chkFilter.Enabled = true;
                 }
             }
 

@@ -15,7 +15,7 @@ using System.Xml;
 
 public partial class Bill_Management_PayBill : MyDataPage, IRequiresSessionState
 {
-    public decimal pgchareges;
+    public decimal pgcharges;
     public decimal bill_amt;
     public decimal GetawayCharges;
     public decimal MinPay_amt;
@@ -23,10 +23,10 @@ public partial class Bill_Management_PayBill : MyDataPage, IRequiresSessionState
     {
         if (!IsPostBack)
         {
-            pgchareges = Convert.ToDecimal(FunctionClassObj.ExecuteScalarString("select isnull(PG_GetawayCharges,0) PG_GetawayCharges  from company"));
+            pgcharges = Convert.ToDecimal(FunctionClassObj.ExecuteScalarString("select isnull(PG_GetawayCharges,0) PG_GetawayCharges  from company"));
             bill_amt = 100;
-            GetawayCharges =Math.Round( (bill_amt / 100 * pgchareges),2);
-            lblGetawayCharges.Text = " (" + pgchareges + " %) ";
+            GetawayCharges =Math.Round( (bill_amt / 100 * pgcharges),2);
+            lblGetawayCharges.Text = " (" + pgcharges + " %) ";
             txtBillAmount.Text = bill_amt.ToString();
             txtGetawayCharges.Text = GetawayCharges.ToString();
             MinPay_amt = Math.Round((bill_amt + GetawayCharges),2);
@@ -38,9 +38,9 @@ public partial class Bill_Management_PayBill : MyDataPage, IRequiresSessionState
     {
         if (Session["UserId"] != null && Session["UserId"].ToString() != "1")
         {
-            pgchareges = Convert.ToDecimal(FunctionClassObj.ExecuteScalarString("select isnull(PG_GetawayCharges,0) PG_GetawayCharges  from company"));
+            pgcharges = Convert.ToDecimal(FunctionClassObj.ExecuteScalarString("select isnull(PG_GetawayCharges,0) PG_GetawayCharges  from company"));
             bill_amt = 100;
-            GetawayCharges = Math.Round((bill_amt / 100 * pgchareges), 2);
+            GetawayCharges = Math.Round((bill_amt / 100 * pgcharges), 2);
             MinPay_amt = Math.Round((bill_amt + GetawayCharges), 2);
             if (txtPayAmt.Text == "" || !FunctionClassObj.IsDecimal(txtPayAmt.Text) || Convert.ToDecimal(txtPayAmt.Text) < MinPay_amt || txtPayAmt.Text == "0")
              {

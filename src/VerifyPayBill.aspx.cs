@@ -72,7 +72,7 @@ public class Thanks_VerifyPayBill : MyDataPage
             string _GetWay_TransactionID = Request.Form["mmp_txn"];
             string _Vpayment_status = Request.Form["f_code"];
             string _TRANSACTION_ID = Request.Form["mer_txn"];
-            string _amont = Request.Form["amt"];
+            string _amount = Request.Form["amt"];
             string _BANK_NAME = Request.Form["bank_name"];
             string _discriminator = Request.Form["discriminator"] ?? "";
             string _CardNumber = Request.Form["CardNumber"];
@@ -155,12 +155,12 @@ public class Thanks_VerifyPayBill : MyDataPage
                     _TRANSACTION_ID = "";
                 }
 
-                if (!string.IsNullOrEmpty(_amont))
-                    txtamt.Text = Math.Round(Convert.ToDecimal(_amont.Trim().Replace("'", "")), 2).ToString();
+                if (!string.IsNullOrEmpty(_amount))
+                    txtamt.Text = Math.Round(Convert.ToDecimal(_amount.Trim().Replace("'", "")), 2).ToString();
                 else
                 {
                     txtamt.Text = "0";
-                    _amont = "0";
+                    _amount = "0";
                 }
 
                 if (!string.IsNullOrEmpty(_BANK_NAME))
@@ -211,14 +211,14 @@ public class Thanks_VerifyPayBill : MyDataPage
                     _udf4 = "";
                 }
 
-                SendEmail(Convert.ToString(Session["UserId"]).Trim().Replace("'", ""), _udf3, _udf2, _amont.Trim(), _TRANSACTION_ID, txtPayment_channel.Text);
-                SendSMS(Convert.ToString(Session["UserId"]).Trim().Replace("'", ""), _udf3, _udf2, _amont.Trim(), _TRANSACTION_ID, txtPayment_channel.Text);
+                SendEmail(Convert.ToString(Session["UserId"]).Trim().Replace("'", ""), _udf3, _udf2, _amount.Trim(), _TRANSACTION_ID, txtPayment_channel.Text);
+                SendSMS(Convert.ToString(Session["UserId"]).Trim().Replace("'", ""), _udf3, _udf2, _amount.Trim(), _TRANSACTION_ID, txtPayment_channel.Text);
 
                 string ch_strSQL;
                 try
                 {
                     ch_strSQL = @"insert into Transaction_Log_Master (User_ID,Payment_Getaway_TID,Payment_Status,Bank_TID,Paid_Amount,Bank_Name,Payment_Channel,Card_Number,Customer_Name,Customer_Email_ID,Customer_Mobile_No,Billing_Address) values" +
-                   "('" + Convert.ToString(Session["UserId"]).Trim().Replace("'", "") + "','" + _GetWay_TransactionID.Trim().Replace("'", "") + "','" + _Vpayment_status.Trim().Replace("'", "") + "','" + _TRANSACTION_ID.Trim().Replace("'", "") + "','" + Math.Round(Convert.ToDecimal(_amont.Trim().Replace("'", "")), 2) + "','" + _BANK_NAME.Trim().Replace("'", "") + "','" + txtPayment_channel.Text.Trim().Replace("'", "") + "','" + _CardNumber.Trim().Replace("'", "") + "','" + _udf1.Trim().Replace("'", "") + "','" + _udf2.Trim().Replace("'", "") + "','" + _udf3.Trim().Replace("'", "") + "','" + _udf4.Trim().Replace("'", "") + "')";
+                   "('" + Convert.ToString(Session["UserId"]).Trim().Replace("'", "") + "','" + _GetWay_TransactionID.Trim().Replace("'", "") + "','" + _Vpayment_status.Trim().Replace("'", "") + "','" + _TRANSACTION_ID.Trim().Replace("'", "") + "','" + Math.Round(Convert.ToDecimal(_amount.Trim().Replace("'", "")), 2) + "','" + _BANK_NAME.Trim().Replace("'", "") + "','" + txtPayment_channel.Text.Trim().Replace("'", "") + "','" + _CardNumber.Trim().Replace("'", "") + "','" + _udf1.Trim().Replace("'", "") + "','" + _udf2.Trim().Replace("'", "") + "','" + _udf3.Trim().Replace("'", "") + "','" + _udf4.Trim().Replace("'", "") + "')";
                    
                     FunctionClassObj.ExecuteCommand(ch_strSQL);
                 }

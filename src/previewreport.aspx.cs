@@ -13,7 +13,7 @@ using System.Data.SqlClient;
 
 public class Bill_Management_PreviewReport : MyDataPage
 {
-    #region Variabless
+    #region Variables
     protected CrystalReportViewer CrystalReportViewer1;
     protected HtmlForm form1;
     ComplaintRegister complaintRegister = new ComplaintRegister();

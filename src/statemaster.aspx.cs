@@ -248,41 +248,41 @@ public partial class State_Master : MyDataPage
 
     protected void lnkNew_Click(object sender, EventArgs e)
     {
-        LinkButton chk = (LinkButton)sender;
+        LinkButton b = (LinkButton)sender;
 
-        if (chk.ID == lnkNew.ID)
+        if (b.ID == lnkNew.ID)
         {
             MyButtonClick("Add");
         }
-        if (chk.ID == lnkSave.ID)
+        if (b.ID == lnkSave.ID)
         {
             MyButtonClick("Save");
         }
-        if (chk.ID == lnkCancel.ID)
+        if (b.ID == lnkCancel.ID)
         {
             MyButtonClick("Cancel");
         }
-        if (chk.ID == lnkDelete.ID)
+        if (b.ID == lnkDelete.ID)
         {
             MyButtonClick("Delete");
         }
-        if (chk.ID == lnkFirst.ID)
+        if (b.ID == lnkFirst.ID)
         {
             MyButtonClick("First");
         }
-        if (chk.ID == lnkPrevious.ID)
+        if (b.ID == lnkPrevious.ID)
         {
             MyButtonClick("Previous");
         }
-        if (chk.ID == lnkNext.ID)
+        if (b.ID == lnkNext.ID)
         {
             MyButtonClick("Next");
         }
-        if (chk.ID == lnkLast.ID)
+        if (b.ID == lnkLast.ID)
         {
             MyButtonClick("Last");
         }
-        if (chk.ID == lnkSearch.ID)
+        if (b.ID == lnkSearch.ID)
         {
             if (Panel2.Visible == true)
             {
